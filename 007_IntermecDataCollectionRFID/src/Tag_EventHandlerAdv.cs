@@ -1,0 +1,7 @@
+namespace Intermec.DataCollection.RFID
+{
+    /// <summary>
+    /// Called when a Tag occurs.
+    /// </summary>
+    public delegate void Tag_EventHandlerAdv(object sender, EVTADV_Tag_EventArgs EvtArgs);
+}
