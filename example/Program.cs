@@ -1,0 +1,26 @@
+using System;
+using System.IO;
+using System.Text;
+using Intermec.Communication.WLAN;
+
+/// <summary>
+/// Uses the device libraries as a caller on the handheld would, on the stand-ins' input in
+/// standin/ beside the program (or the folder STANDIN_DIR names).
+/// </summary>
+static class Program
+{
+    static void Main()
+    {
+        if (Environment.GetEnvironmentVariable("STANDIN_DIR") == null)
+            Environment.SetEnvironmentVariable("STANDIN_DIR", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "standin"));
+
+        // WLAN: the radio's link and the configured profiles.
+        var ssid = new byte[WLAN80211api.CONST.SSID_LEN];
+        var mac = new byte[WLAN80211api.CONST.MAC_ADDR_LEN];
+        WLAN80211api.GetSSID(ssid);
+        WLAN80211api.GetMac(mac);
+        Console.WriteLine("WLAN SSID: " + Encoding.ASCII.GetString(ssid).TrimEnd('\0'));
+        Console.WriteLine("WLAN MAC: " + BitConverter.ToString(mac));
+        Console.WriteLine("WLAN profiles: " + string.Join(", ", WLAN80211pm.GetProfileNames()));
+    }
+}

@@ -1,0 +1,36 @@
+using System;
+using System.IO;
+using Xunit;
+
+// The stand-ins read their input from STANDIN_DIR, one folder for the whole process: tests run
+// one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    /// <summary>A fresh STANDIN_DIR for one test, with the input files it writes.</summary>
+    public sealed class StandIn : IDisposable
+    {
+        public readonly string Dir;
+
+        public StandIn()
+        {
+            Dir = Path.Combine(Path.GetTempPath(), "standin-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Dir);
+            Environment.SetEnvironmentVariable("STANDIN_DIR", Dir);
+        }
+
+        public StandIn Write(string name, string text)
+        {
+            File.WriteAllText(Path.Combine(Dir, name), text);
+            return this;
+        }
+
+        public string Read(string name) => File.ReadAllText(Path.Combine(Dir, name));
+
+        public void Dispose()
+        {
+            try { Directory.Delete(Dir, true); } catch (IOException) { }
+        }
+    }
+}
