@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Text;
+using Intermec.Communication.Bluetooth;
 using Intermec.Communication.WLAN;
 
 /// <summary>
@@ -22,5 +23,13 @@ static class Program
         Console.WriteLine("WLAN SSID: " + Encoding.ASCII.GetString(ssid).TrimEnd('\0'));
         Console.WriteLine("WLAN MAC: " + BitConverter.ToString(mac));
         Console.WriteLine("WLAN profiles: " + string.Join(", ", WLAN80211pm.GetProfileNames()));
+
+        // Bluetooth: the configured printers, and those in range.
+        var bluetooth = new DeviceUtility();
+        bluetooth.Initialize(Path.Combine(Environment.GetEnvironmentVariable("STANDIN_DIR"), "devices.xml"));
+        Console.WriteLine("Bluetooth printers: " + string.Join(", ", bluetooth.GetDevices("Printer", "Serial")));
+        bluetooth.DiscoverDevices("Printer", "Serial");
+        Console.WriteLine("Bluetooth printers in range: " + string.Join(", ", bluetooth.GetDiscoveredDevices()));
+        bluetooth.Close();
     }
 }
