@@ -3,6 +3,7 @@ using System.IO;
 using System.Text;
 using Intermec.Communication.Bluetooth;
 using Intermec.Communication.WLAN;
+using Intermec.DataCollection.RFID;
 
 /// <summary>
 /// Uses the device libraries as a caller on the handheld would, on the stand-ins' input in
@@ -31,5 +32,15 @@ static class Program
         bluetooth.DiscoverDevices("Printer", "Serial");
         Console.WriteLine("Bluetooth printers in range: " + string.Join(", ", bluetooth.GetDiscoveredDevices()));
         bluetooth.Close();
+
+        // RFID through the native reader library: identify the tags in the field.
+        using (var reader = new Reader())
+        {
+            string name = reader.FindFirstReader().TrimEnd('\0');
+            reader.Open(name);
+            var tags = new XMLTagReader(reader.Command("Identify"));
+            Console.WriteLine("RFID " + name + " tags: " + string.Join(", ", Array.ConvertAll(tags.Tags, t => t.ID)));
+            reader.Close();
+        }
     }
 }

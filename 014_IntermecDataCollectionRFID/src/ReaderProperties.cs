@@ -156,8 +156,8 @@ namespace Intermec.DataCollection.RFID
             }
             set
             {
-                // Enum ToString gives the member name, e.g. BR9600 is sent as "BR9600".
-                hResult.hResult = ITCRFID_SetAttribute(_comHandle, "IT500_ATTR_BAUD", value.ToString());
+                // Sent as the number the getter parses, e.g. BR9600 as "9600".
+                hResult.hResult = ITCRFID_SetAttribute(_comHandle, "IT500_ATTR_BAUD", ((int)value).ToString());
             }
         }
 
