@@ -4,6 +4,7 @@ using System.Text;
 using Intermec.Communication.Bluetooth;
 using Intermec.Communication.WLAN;
 using Intermec.DataCollection.RFID;
+using Intermec.Print;
 
 /// <summary>
 /// Uses the device libraries as a caller on the handheld would, on the stand-ins' input in
@@ -15,6 +16,9 @@ static class Program
     {
         if (Environment.GetEnvironmentVariable("STANDIN_DIR") == null)
             Environment.SetEnvironmentVariable("STANDIN_DIR", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "standin"));
+        // Drivers and configuration files ship beside the program, as on the device.
+        Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+        string standIn = Environment.GetEnvironmentVariable("STANDIN_DIR");
 
         // WLAN: the radio's link and the configured profiles.
         var ssid = new byte[WLAN80211api.CONST.SSID_LEN];
@@ -27,7 +31,7 @@ static class Program
 
         // Bluetooth: the configured printers, and those in range.
         var bluetooth = new DeviceUtility();
-        bluetooth.Initialize(Path.Combine(Environment.GetEnvironmentVariable("STANDIN_DIR"), "devices.xml"));
+        bluetooth.Initialize(Path.Combine(standIn, "devices.xml"));
         Console.WriteLine("Bluetooth printers: " + string.Join(", ", bluetooth.GetDevices("Printer", "Serial")));
         bluetooth.DiscoverDevices("Printer", "Serial");
         Console.WriteLine("Bluetooth printers in range: " + string.Join(", ", bluetooth.GetDiscoveredDevices()));
@@ -42,5 +46,19 @@ static class Program
             Console.WriteLine("RFID " + name + " tags: " + string.Join(", ", Array.ConvertAll(tags.Tags, t => t.ID)));
             reader.Close();
         }
+    
+
+        // Printing: a line to the NPCP printer, and the line printer of ITC_CONFIG.XML.
+        File.WriteAllText(Path.Combine(standIn, "LPT9"), "");
+        var npcp = new NPCPPrint();
+        npcp.Open();
+        npcp.Write(Encoding.ASCII.GetBytes("HELLO\r\n"));
+        npcp.Close();
+        Console.WriteLine("NPCP printer got: " + File.ReadAllText(Path.Combine(standIn, "LPT9")).Trim());
+        var linePrinter = new LinePrinter { PrinterID = "PB42" };
+        linePrinter.StatusMessageEventEx += (sender, e) => Console.WriteLine("Line printer: " + e.Message);
+        linePrinter.Open();
+        linePrinter.ResetFont();
+        linePrinter.Cancel();
     }
 }

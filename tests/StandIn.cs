@@ -18,6 +18,9 @@ namespace Tests
             Dir = Path.Combine(Path.GetTempPath(), "standin-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Dir);
             Environment.SetEnvironmentVariable("STANDIN_DIR", Dir);
+            // Files that ship beside the assemblies (a driver, a configuration) are found in the
+            // current directory, as in the device's.
+            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
         }
 
         public StandIn Write(string name, string text)
