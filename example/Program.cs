@@ -3,6 +3,7 @@ using System.IO;
 using System.Text;
 using Intermec.Communication.Bluetooth;
 using Intermec.Communication.WLAN;
+using Intermec.DataCollection;
 using Intermec.DataCollection.RFID;
 using Intermec.Print;
 
@@ -15,7 +16,14 @@ static class Program
     static void Main()
     {
         if (Environment.GetEnvironmentVariable("STANDIN_DIR") == null)
-            Environment.SetEnvironmentVariable("STANDIN_DIR", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "standin"));
+        {
+            // A fresh copy of the input beside the program: the stand-ins change what they keep.
+            string copy = Path.Combine(Path.GetTempPath(), "standin-example-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(copy);
+            foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "standin")))
+                File.Copy(file, Path.Combine(copy, Path.GetFileName(file)));
+            Environment.SetEnvironmentVariable("STANDIN_DIR", copy);
+        }
         // Drivers and configuration files ship beside the program, as on the device.
         Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
         string standIn = Environment.GetEnvironmentVariable("STANDIN_DIR");
@@ -60,5 +68,22 @@ static class Program
         linePrinter.Open();
         linePrinter.ResetFont();
         linePrinter.Cancel();
+    
+
+        // Data collection: a barcode, the virtual wedge and the memory button.
+        using (var scanner = new BarcodeReader())
+        {
+            scanner.Read();
+            Console.WriteLine("Barcode: " + scanner.DataBufferToString() + " (symbology " + scanner.BCSymbology + ")");
+        }
+        var wedge = new VirtualWedge();
+        wedge.Preamble = "<";
+        Console.WriteLine("Wedge preamble: " + wedge.Preamble);
+        var serial = new StringBuilder(32);
+        Blink.Blink_On(1, 9600, 0);
+        Blink.Blink_BtnRead(0, "", 0);
+        Blink.Blink_BtnGetSerialNumStr(serial);
+        Blink.Blink_Off();
+        Console.WriteLine("Memory button: " + serial);
     }
 }

@@ -437,9 +437,7 @@ namespace Intermec.DataCollection
             set
             {
                 int val = Convert.ToInt32(value);
-                // The setter's prefix is written "UPCEan" while the getter reads "UPCEAN"; both go
-                // to the native interface as written.
-                SetConfigItem("UPCEan.UPCAXmitAsEan13=", val.ToString(), _scannerPort);
+                SetConfigItem("UPCEAN.UPCAXmitAsEan13=", val.ToString(), _scannerPort);
             }
             get
             {

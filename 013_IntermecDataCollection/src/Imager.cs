@@ -447,7 +447,7 @@ namespace Intermec.DataCollection
             set
             {
                 // Goal ranges between 1 and 255.
-                if ((value > 1) && (value < 256))
+                if ((value >= 1) && (value < 256))
                 {
                     _LightGoal = value;
                     ITCSetLightGoal(_LightGoal);

@@ -1,0 +1,15 @@
+/* Stand-in for coredll's PostMessage: hands a message for a window to the managed
+   Microsoft.WindowsCE.Forms.MessageWindow stand-in, which registers its callback here. */
+#include <stdint.h>
+
+typedef void (*post_callback)(intptr_t hwnd, int msg, intptr_t wparam, intptr_t lparam);
+static post_callback post;
+
+void standin_set_post_callback(post_callback callback) { post = callback; }
+
+int PostMessage(intptr_t hwnd, int msg, intptr_t wparam, intptr_t lparam)
+{
+    if (!post || !hwnd) return 0;
+    post(hwnd, msg, wparam, lparam);
+    return 1;
+}
