@@ -5,6 +5,7 @@ using Intermec.Communication.Bluetooth;
 using Intermec.Communication.WLAN;
 using Intermec.DataCollection;
 using Intermec.DataCollection.RFID;
+using Intermec.Multimedia;
 using Intermec.Print;
 
 /// <summary>
@@ -85,5 +86,15 @@ static class Program
         Blink.Blink_BtnGetSerialNumStr(serial);
         Blink.Blink_Off();
         Console.WriteLine("Memory button: " + serial);
+    
+
+        // Camera: the formats it takes, and a line in its event log.
+        using (var camera = new Camera(Camera.ImageResolutionType.Medium))
+        {
+            foreach (var resolution in camera.AvailableImageResolutions)
+                Console.WriteLine("Camera format " + resolution.ResolutionID + ": " + resolution.Width + "x" + resolution.Height);
+            Camera.EventLog(Path.Combine(standIn, "camera.log"), "Example", "camera opened");
+            Console.WriteLine("Camera log: " + File.ReadAllText(Path.Combine(standIn, "camera.log")).Trim());
+        }
     }
 }

@@ -14,9 +14,9 @@ namespace Tests
     public class DataCollectionTests
     {
         /// <summary>Runs the Windows Forms message loop of this thread until the condition holds.</summary>
-        internal static bool Pump(Func<bool> until)
+        internal static bool Pump(Func<bool> until, double seconds = 10)
         {
-            var end = DateTime.Now.AddSeconds(10);
+            var end = DateTime.Now.AddSeconds(seconds);
             while (!until() && DateTime.Now < end)
             {
                 Application.DoEvents();

@@ -907,7 +907,9 @@ namespace  Intermec.Multimedia
 				}
 
 				MotionOffTimer = new System.Windows.Forms.Timer();
-				MotionOffTimer.Interval = _Camera.MotionDetection.InactivityTimer;
+				// A Windows Forms timer takes no interval below 1; 0 (the default) means no inactivity timer.
+				if(_Camera.MotionDetection.InactivityTimer > 0)
+					MotionOffTimer.Interval = _Camera.MotionDetection.InactivityTimer;
 				MotionOffTimer.Tick += new System.EventHandler(MotionOffTimer_Tick);
 			}
 			
