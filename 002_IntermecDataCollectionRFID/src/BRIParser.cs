@@ -880,7 +880,7 @@ namespace Intermec.DataCollection.RFID
 			TagField temTagField;
 			while (start <= aEndIndex)
 			{
-				fieldStatus = TagField.NONE;
+				fieldStatus = TagField.STATUS_OK;
 				fieldEndPos = findFieldEndPos(aRespBuf, start, aEndIndex, aFieldSeparator);
 				
 				if (fieldEndPos < 0)
@@ -903,26 +903,26 @@ namespace Intermec.DataCollection.RFID
 					// and the matching status.
 					if (IsReadError(tagField))
 					{
-						fieldStatus = TagField.READ_ERROR;
+						fieldStatus = TagField.STATUS_READ_ERROR;
 					}
 					else if (IsADError(tagField))
 					{
-						fieldStatus = TagField.AD_ERROR;
+						fieldStatus = TagField.STATUS_AD_ERROR;
 					}
 					else if (IsPCError(tagField))
 					{
-						fieldStatus = TagField.PC_ERROR;
+						fieldStatus = TagField.STATUS_PC_ERROR;
 					}
 					else if (IsMemoryOverrunError(tagField))
 					{
-						fieldStatus = TagField.MEM_OVERRUN_ERROR;
+						fieldStatus = TagField.STATUS_MEMORY_ERROR;
 					}
 					else if (IsPrivilegeError(tagField))
 					{
-						fieldStatus = TagField.PRIVILEGE_ERROR;
+						fieldStatus = TagField.STATUS_PRIVILEGE_ERROR;
 					}
 					
-					if (fieldStatus == TagField.NONE)
+					if (fieldStatus == TagField.STATUS_OK)
 					{
 						//If the value in a field is a string, i.e. it contains double-quote,
 						// then we should remove the quote and look only at what is inside.
@@ -1122,7 +1122,7 @@ namespace Intermec.DataCollection.RFID
 						// reply fields are ignored.
 						while (start <= endPos && index < fields.Length)
 						{
-							fieldStatus = TagField.NONE;
+							fieldStatus = TagField.STATUS_OK;
 							fieldEndIndex = findFieldEndPos(aRespBuf, start, endPos, aFieldSeparator);
 							
 							if (fieldEndIndex < 0)
@@ -1143,36 +1143,36 @@ namespace Intermec.DataCollection.RFID
 
 								if (IsWriteOK(aRespBuf, start, fieldSize))
 								{
-									fields[index].status = TagField.SUCCESS;
+									fields[index].status = TagField.STATUS_OK;
 									// Only a successful write clears the dirty flag. Failed fields
 									// stay dirty, so they are matched again on a retry.
 									fields[index].SetDirty = false;
 								}
 								else if (IsWriteError(aRespBuf, start, fieldSize))
 								{
-									fields[index].status = TagField.WRITE_ERROR;
+									fields[index].status = TagField.STATUS_WRITE_ERROR;
 									ret = false;
 								}
 								else if (IsADError(aRespBuf, start, fieldSize))
 								{
-									fields[index].status = TagField.AD_ERROR;
+									fields[index].status = TagField.STATUS_AD_ERROR;
 									ret = false;
 								}
 								else if (IsPCError(aRespBuf, start, fieldSize))
 								{
-									fields[index].status = TagField.PC_ERROR;
+									fields[index].status = TagField.STATUS_PC_ERROR;
 									ret = false;
 								}
 								else if (IsPrivilegeError(aRespBuf, start, fieldSize))
 								{
-									fields[index].status = TagField.PRIVILEGE_ERROR;
+									fields[index].status = TagField.STATUS_PRIVILEGE_ERROR;
 									ret = false;
 								}
 								else
 								{
 									// Any reply text that is not a known status marks the field as
 									// tag-not-found and makes the result false.
-									fields[index].status = TagField.TAG_NOT_FOUND;
+									fields[index].status = TagField.STATUS_UNKNOWN;
 									ret = false;
 								}
 

@@ -1327,19 +1327,19 @@ namespace Intermec.DataCollection.RFID
         {
             switch (BasicEvtArgs.EventType)
             {
-                case BasicReaderEventArgs.EventTypes.DCE_ThermalEvent:
+                case BasicReaderEventArgs.EventTypes.EVT_THERMAL:
                     if (EventHandlerThermal != null)
                         EventHandlerThermal(this, new Thermal_EventArgs(BasicEvtArgs.EventData));
                     break;
-                case BasicReaderEventArgs.EventTypes.DCE_BatteryEvent:
+                case BasicReaderEventArgs.EventTypes.EVT_BATTERY:
                     if (EventHandlerBattery != null) 
                         EventHandlerBattery(this, new Battery_EventArgs(BasicEvtArgs.EventData));
                     break;
-                case BasicReaderEventArgs.EventTypes.DCE_TagEvent:
+                case BasicReaderEventArgs.EventTypes.EVT_TAG:
                     if (this.EventHandlerTag != null)
                         this.EventHandlerTag(this, new EVTADV_Tag_EventArgs(BasicEvtArgs.EventData));
                     break;
-                case BasicReaderEventArgs.EventTypes.DCE_DCE:
+                case BasicReaderEventArgs.EventTypes.EVT_DCE:
                     if (this.EventHandlerDCE != null)
                         this.EventHandlerDCE(this, new EVTADV_DCE_EventArgs(BasicEvtArgs.EventData));
 
@@ -1382,31 +1382,31 @@ namespace Intermec.DataCollection.RFID
                             break;
                     }//end of switch OBJhelper._DCEeventType
                     break;
-                case BasicReaderEventArgs.EventTypes.DCE_GPIEvent:
+                case BasicReaderEventArgs.EventTypes.EVT_TRIGGER:
                     if (this.EventHandlerGPIO != null)
                         this.EventHandlerGPIO(this, new EVTADV_GPIO_EventArgs(BasicEvtArgs.EventData));
                     break;
-                case BasicReaderEventArgs.EventTypes.DCE_RadioEvent:
+                case BasicReaderEventArgs.EventTypes.EVT_RADIO:
                     if (this.EventHandlerRadio != null)
                         this.EventHandlerRadio(this, new EVTADV_Radio_EventArgs(BasicEvtArgs.EventData));
                     break;
-                case BasicReaderEventArgs.EventTypes.DCE_TriggerActionEvent:
+                case BasicReaderEventArgs.EventTypes.EVT_TRIGGERACTION:
                     if (this.EventHandlerTriggerAction != null)
                         this.EventHandlerTriggerAction(this, new TriggerAction_EventArgs(BasicEvtArgs.EventData));
                     break;
-                case BasicReaderEventArgs.EventTypes.DCE_SoftReset:
+                case BasicReaderEventArgs.EventTypes.EVT_RESET:
                     if (EventHandlerReset != null)
                         EventHandlerReset(this);
                     break;
-                case BasicReaderEventArgs.EventTypes.DCE_DeviceConnected:
+                case BasicReaderEventArgs.EventTypes.EVT_READER_RECONNECTED:
                     if (this.EventHandlerReaderConnected != null)
                         this.EventHandlerReaderConnected(this);
                     break;
-                case BasicReaderEventArgs.EventTypes.DCE_AntennaFault:
+                case BasicReaderEventArgs.EventTypes.EVT_ANTFAULT:
                     if (EventHandlerAntennaFault != null)
                         EventHandlerAntennaFault(this, new AntennaFault_EventArgs(BasicEvtArgs.EventData));
                     break;
-                case BasicReaderEventArgs.EventTypes.DCE_NxpAlarmEvent:
+                case BasicReaderEventArgs.EventTypes.EVT_NXPALARM:
                     if (EventHandlerNxpAlarm != null)
                         EventHandlerNxpAlarm(this);
                     break;

@@ -186,6 +186,7 @@ namespace Intermec.DataCollection.RFID
 				// The queue must exist before the processors are built and started, since they are
 				// handed this reader.
 				eventQueue = new ArrayList();
+				QueueEvent = new AutoResetEvent(false);
 				
 				eventProcessor = new EventProcessor(this);
 				readProcessor = new ReadProcessor(this);

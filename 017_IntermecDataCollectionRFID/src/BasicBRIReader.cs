@@ -264,7 +264,7 @@ namespace Intermec.DataCollection.RFID
 		public virtual void  Open(string aReaderURI)
 		{
 			if (null != conn)
-				throw new BasicReaderException(BasicReaderException.ALREADY_CONNECTED_ERROR);
+				throw new BasicReaderException(BasicReaderException.BEX_READER_ALREADY_OPEN);
 			
 			// parse connection info
 			connInfo = new ConnectionInfo(this);
@@ -287,7 +287,7 @@ namespace Intermec.DataCollection.RFID
 
                     break;
                 default:
-                    throw new BasicReaderException(BasicReaderException.UNSUPPORTED_PROTOCOL_ERROR);
+                    throw new BasicReaderException(BasicReaderException.BEX_UNSUPPORTED_TRANSPORT);
             }
 
             eventQueue = new System.Collections.ArrayList(EventQueueSize);
@@ -315,7 +315,7 @@ namespace Intermec.DataCollection.RFID
                     System.Threading.Thread.Sleep(10);
 				
                 if (!ReadThreadStatus)
-                    throw new BasicReaderException(BasicReaderException.READ_THREAD_NOT_STARTED_ERROR);
+                    throw new BasicReaderException(BasicReaderException.BEX_READ_THREAD_FAILED_STARTUP);
                 else
                     logger.logTrace("Read Thread startup time = " + ((1000 - timeout) * 10) + "ms", LoggerOptions.TraceSeverityLevels.DEBUG);
             }
@@ -342,7 +342,7 @@ namespace Intermec.DataCollection.RFID
                     System.Threading.Thread.Sleep(10);
 				
                 if (!EventThreadStatus)
-                    throw new BasicReaderException(BasicReaderException.EVENT_THREAD_NOT_STARTED_ERROR);
+                    throw new BasicReaderException(BasicReaderException.BEX_EVENT_THREAD_FAILED_STARTUP);
                 else
                     logger.logTrace("Event Thread startup time = " + ((1000 - timeout) * 10) + "ms", LoggerOptions.TraceSeverityLevels.DEBUG);
             }
@@ -507,10 +507,10 @@ namespace Intermec.DataCollection.RFID
             {
                 // there must be an active connection
                 if (aCmdStr == null)
-                    throw new BasicReaderException(BasicReaderException.INVALID_PARAMETERS_ERROR);
+                    throw new BasicReaderException(BasicReaderException.BEX_ILLEGAL_ARGUMENT_EXCEPTION);
 
                 if (conn == null)
-                    throw new BasicReaderException(BasicReaderException.NOT_CONNECTED_ERROR);
+                    throw new BasicReaderException(BasicReaderException.BEX_NO_CONNECTION);
 
                 // A command sent without a live read thread would never get its reply, so it is
                 // refused at once.
@@ -569,10 +569,10 @@ namespace Intermec.DataCollection.RFID
             {
                 // there must be an active connection
                 if (aCmdBuffer == null || aResponseBuffer == null)
-                    throw new BasicReaderException(BasicReaderException.INVALID_PARAMETERS_ERROR);
+                    throw new BasicReaderException(BasicReaderException.BEX_ILLEGAL_ARGUMENT_EXCEPTION);
 
                 if (conn == null)
-                    throw new BasicReaderException(BasicReaderException.NOT_CONNECTED_ERROR);
+                    throw new BasicReaderException(BasicReaderException.BEX_NO_CONNECTION);
 
                 if (!readThreadAlive)
                     throw new BasicReaderException(-52);
@@ -598,13 +598,13 @@ namespace Intermec.DataCollection.RFID
                 // they are matched here and turned into exceptions; unavailable is matched with
                 // SubCompare rather than compare.
                 if (ResponseBuffer.compare(aResponseBuffer, respSize, BRIConstants.DCE_TIMEOUT) == 0)
-                    throw new BasicReaderException(BasicReaderException.NO_ANSWER_FROM_READER_ERROR);
+                    throw new BasicReaderException(BasicReaderException.BEX_DCE_TIMEOUT_EXCEPTION);
 
                 if (ResponseBuffer.compare(aResponseBuffer, respSize, BRIConstants.DCE_BUSY) == 0)
-                    throw new BasicReaderException(BasicReaderException.READER_BUSY_ERROR);
+                    throw new BasicReaderException(BasicReaderException.BEX_DCE_BUSY_EXCEPTION);
 
                 if (ResponseBuffer.SubCompare(aResponseBuffer, respSize, BRIConstants.DCE_UNAVAILABLE) == 0)
-                    throw new BasicReaderException(BasicReaderException.DCE_UNAVAILABLE_ERROR);
+                    throw new BasicReaderException(BasicReaderException.BEX_READER_NOT_CONNECTED);
 
 			
 				return respSize;
@@ -688,7 +688,7 @@ namespace Intermec.DataCollection.RFID
 			// Only BRI is accepted for both formats; this never changes the stored formats and
 			// only checks the arguments.
 			if (aCmdFormat != IBasicRFIDReader_Fields.MSG_FORMAT_BRI || aRespFormat != IBasicRFIDReader_Fields.MSG_FORMAT_BRI)
-				throw new BasicReaderException(BasicReaderException.INVALID_MSG_FORMAT_ERROR);
+				throw new BasicReaderException(BasicReaderException.BEX_MSG_FORMAT_UNSUPPORTED);
 		}
 		
 		/// <summary>Gets the current read buffer size</summary>
@@ -1128,7 +1128,7 @@ namespace Intermec.DataCollection.RFID
                     }
 
                     if (connInfo.sAddress.Length == 0)
-                        throw new BasicReaderException(BasicReaderException.INVALID_PROTOCOL_FORMAT_ERROR);
+                        throw new BasicReaderException(BasicReaderException.BEX_MALFORMED_URI);
 
                     if (sPort != null)
                     {
@@ -1155,12 +1155,12 @@ namespace Intermec.DataCollection.RFID
                     // Everything after "://" is taken as the serial port name.
                     connInfo.sAddress = aReaderURI.Substring(iPos);
                     if (connInfo.sAddress.Length == 0)
-                        throw new BasicReaderException(BasicReaderException.INVALID_PROTOCOL_FORMAT_ERROR);
+                        throw new BasicReaderException(BasicReaderException.BEX_MALFORMED_URI);
                 }
 #endregion
             }
             else
-                throw new BasicReaderException(BasicReaderException.INVALID_PROTOCOL_FORMAT_ERROR);
+                throw new BasicReaderException(BasicReaderException.BEX_MALFORMED_URI);
         }
 
         /// <summary>Workaround for Serial Port.</summary>

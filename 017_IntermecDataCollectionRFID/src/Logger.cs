@@ -269,7 +269,7 @@ namespace Intermec.DataCollection.RFID
                     SupportClass.WriteStackTrace(e, CFConsole.Error);
                     // A single-name open failure is thrown to the caller, while a failure across
                     // the list is only reported on the console.
-                    throw new BasicReaderException(e.Message, (int)BasicReaderError.IO_ERROR);
+                    throw new BasicReaderException(e.Message, BasicReaderException.BEX_IO_EXCEPTION);
                 }
             }
 

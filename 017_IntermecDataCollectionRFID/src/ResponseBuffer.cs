@@ -30,15 +30,15 @@ namespace Intermec.DataCollection.RFID
                 {
                     if (compare(dataBuffer, length, BRIConstants.DCE_TIMEOUT) == 0)
                     {
-                        throw new BasicReaderException((int)BasicReaderError.TIMEOUT);
+                        throw new BasicReaderException(BasicReaderException.BEX_DCE_TIMEOUT_EXCEPTION);
                     }
                     if (compare(dataBuffer, length, BRIConstants.DCE_BUSY) == 0)
                     {
-                        throw new BasicReaderException((int)BasicReaderError.BUSY);
+                        throw new BasicReaderException(BasicReaderException.BEX_DCE_BUSY_EXCEPTION);
                     }
                     if (SubCompare(dataBuffer, length, BRIConstants.DCE_UNAVAILABLE) == 0)
                     {
-                        throw new BasicReaderException((int)BasicReaderError.UNAVAILABLE);
+                        throw new BasicReaderException(BasicReaderException.BEX_READER_NOT_CONNECTED);
                     }
                     retVal = System.Text.Encoding.ASCII.GetString(dataBuffer, 0, length);
                 }
@@ -122,7 +122,7 @@ namespace Intermec.DataCollection.RFID
             int retVal = 0;
             if (!DataReady.WaitOne(timeout, false))
             {
-                throw new BasicReaderException((int)BasicReaderError.STUCK_READER);
+                throw new BasicReaderException(BasicReaderException.BEX_TIMEOUT_EXCEPTION);
             }
             readyAndWaitingForData = false;
             retVal = length;

@@ -206,7 +206,7 @@ namespace Intermec.DataCollection.RFID
                 try
                 {
                     out_Renamed.Write(sendBytes, 0, sendBytes.Length);
-                    logger.logIO(sendBytes, Logger.LoggerOptions.ObjDirections.DIR_TX);
+                    logger.logIO(sendBytes, Logger.DIR_SEND);
                 }
                 catch (System.IO.IOException)
                 {
@@ -254,7 +254,7 @@ namespace Intermec.DataCollection.RFID
                         {
                             fFirst = false;
 
-                            logger.startLogIO(Logger.LoggerOptions.ObjDirections.DIR_TX);
+                            logger.startLogIO(Logger.DIR_SEND);
                         }
 
                         logger.logIO(sendBytes[i]);
@@ -310,7 +310,7 @@ namespace Intermec.DataCollection.RFID
             {
                 // May block until data arrives, since no timeout is applied on this path.
                 int bytesRead = SupportClass.ReadInput(in_Renamed, ref recvBytes, offset, len);
-                logger.logIO(recvBytes, offset, bytesRead, Logger.LoggerOptions.ObjDirections.DIR_RX);
+                logger.logIO(recvBytes, offset, bytesRead, Logger.DIR_RECV);
                 return bytesRead;
             }
             catch (System.Net.Sockets.SocketException)

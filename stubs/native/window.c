@@ -13,3 +13,6 @@ int PostMessage(intptr_t hwnd, int msg, intptr_t wparam, intptr_t lparam)
     post(hwnd, msg, wparam, lparam);
     return 1;
 }
+
+/* Stand-in for coredll's SendInput: the device has no keyboard queue here; every input is taken. */
+unsigned SendInput(unsigned count, const void *inputs, int size) { return size > 0 ? count : 0; }
