@@ -1,3 +1,5 @@
+// The BRI readers' assembly and the native reader's both define Intermec.DataCollection.RFID.Tag.
+extern alias bri;
 using System;
 using System.IO;
 using System.Text;
@@ -95,6 +97,17 @@ static class Program
                 Console.WriteLine("Camera format " + resolution.ResolutionID + ": " + resolution.Width + "x" + resolution.Height);
             Camera.EventLog(Path.Combine(standIn, "camera.log"), "Example", "camera opened");
             Console.WriteLine("Camera log: " + File.ReadAllText(Path.Combine(standIn, "camera.log")).Trim());
+        }
+    
+
+        // RFID over BRI: the stand-in reader on this machine, read by the advanced reader.
+        using (var briReader = new StandInReader(standIn))
+        {
+            var reader = new bri::Intermec.DataCollection.RFID.BRIReader(null, "TCP://127.0.0.1:" + briReader.Port,
+                new bri::Intermec.DataCollection.RFID.BRIReader.LoggerOptionsAdv { LogEnable = false });
+            reader.Read(null, "ANT");
+            Console.WriteLine("BRI reader " + reader.ReaderInfo.BRI_version + " tags: " + string.Join(", ", Array.ConvertAll(reader.Tags, t => t.ToString())));
+            reader.Dispose();
         }
     }
 }

@@ -1,5 +1,6 @@
-/* Stand-in for coredll's PostMessage: hands a message for a window to the managed
-   Microsoft.WindowsCE.Forms.MessageWindow stand-in, which registers its callback here. */
+/* Stand-ins for coredll's window and input functions. PostMessage hands a message for a window
+   to the managed Microsoft.WindowsCE.Forms.MessageWindow stand-in, which registers its callback
+   here; SendInput takes the keyboard input the BRI reader sends when its center trigger is pulled. */
 #include <stdint.h>
 
 typedef void (*post_callback)(intptr_t hwnd, int msg, intptr_t wparam, intptr_t lparam);
