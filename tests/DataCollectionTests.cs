@@ -224,6 +224,22 @@ namespace Tests
         }
 
         [Fact]
+        public void TheImagerTakesOneClientAtATime()
+        {
+            using (new StandIn())
+            using (var imager = new Imager(new PictureBox()))
+            {
+                var e = Assert.Throws<ImagerException>(() => new Imager(new PictureBox()));
+                Assert.Equal(-15, e.hResult);
+                using (new SignatureCapture())
+                {
+                    var sigcap = Assert.Throws<SignatureCaptureException>(() => new SignatureCapture());
+                    Assert.Equal("Only one Signature capture client allowed", sigcap.Message);
+                }
+            }
+        }
+
+        [Fact]
         public void ImagerSettings()
         {
             using (var s = new StandIn())

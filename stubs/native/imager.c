@@ -6,6 +6,7 @@
      takes it away and starts the capture;
    - sigcap2.txt: what the scenario-capture thread sees once started, lines
      "capture <scenario 0-3> <label data>" and "direction <bits>".
+   One window at a time reads pictures, and one captures signatures (a second gets -15).
    Settings are kept in imager.txt (Version gives the library's version, 3.30 when absent), the
    scenarios' parameters in scenarios.txt as "<scenario>/<field id>=value". */
 #include "standin.h"
@@ -80,8 +81,11 @@ void ITCImagerVersion(double *version)
     *version = atof(v);
 }
 
+/* One window at a time reads pictures, and one captures signatures. */
 int ITCIMAGER_WinAsyncRead(intptr_t hwnd, int size, int sigcap)
 {
+    intptr_t owner = sigcap ? sigcap_window : video_window;
+    if (owner && owner != hwnd) return -15;
     if (sigcap) sigcap_window = hwnd;
     else { video_window = hwnd; set_int("Resolution", size); }
     if (!video_thread_started) {
@@ -95,8 +99,8 @@ int ITCIMAGER_WinAsyncRead(intptr_t hwnd, int size, int sigcap)
 
 int ITCIMAGER_StopAsync(intptr_t hwnd, int sigcap)
 {
-    if (sigcap) sigcap_window = 0;
-    else { video_window = 0; video_running = 0; }
+    if (sigcap && sigcap_window == hwnd) sigcap_window = 0;
+    else if (!sigcap && video_window == hwnd) { video_window = 0; video_running = 0; }
     return 0;
 }
 
