@@ -205,9 +205,10 @@ class Session
                         string command = line.ToString().Trim();
                         line.Clear();
                         lock (reader) File.AppendAllText(Path.Combine(reader.Folder, "bricommands.txt"), command + "\n");
+                        var facts = reader.Values("brireader.txt");
                         string hang;
-                        reader.Values("brireader.txt").TryGetValue("Hang", out hang);
-                        string reply = Answer(command);
+                        facts.TryGetValue("Hang", out hang);
+                        string reply = Answer(command, facts);
                         Send(reply + (hang != null && hang.Trim().Equals(command, StringComparison.OrdinalIgnoreCase) ? "" : "OK>\r\n"));
                     }
                     else if (c != '\r') line.Append(c);
@@ -258,13 +259,13 @@ class Session
 
     static string Lines(IEnumerable<string> lines) => string.Concat(lines.Select(l => l + "\r\n"));
 
-    string Answer(string command)
+    string Answer(string command, Dictionary<string, string> facts)
     {
         if (command.Length == 0) return "";
         var words = Words(command);
         string verb = words[0].ToUpperInvariant();
         string known;
-        if (reader.Values("brireader.txt").TryGetValue(command, out known))
+        if (facts.TryGetValue(command, out known))
             return Lines(known.Split('|'));
         switch (verb)
         {

@@ -35,11 +35,11 @@ static volatile int running, streaming, frame_taken = 1;
 static pthread_mutex_t lock = PTHREAD_MUTEX_INITIALIZER;
 static frame current, previous;
 static int viewfinder, posted_w, posted_h;
+static volatile int update_interval = 50;
 static char snapshot_name[260];
 static struct { int enabled, frames; double grid, low, high, conn; } motion;
 static struct { int on, pool, interval, count, next; long last; frame *frames; char dir[260], file[128]; int padding, type, quality; } ring;
 
-static void set_int(const char *key, int value) { char v[16]; snprintf(v, sizeof v, "%d", value); sd_set(SETTINGS, key, v); }
 
 static int read_frame(frame *f)
 {
@@ -147,7 +147,7 @@ static long now_ms(void) { struct timespec t; clock_gettime(CLOCK_MONOTONIC, &t)
 static void *camera_thread(void *unused)
 {
     while (running) {
-        int interval = sd_geti(SETTINGS, "UpdateInterval", 50);
+        int interval = update_interval;
         pthread_mutex_lock(&lock);
         if (streaming && frame_taken && read_frame(&current)) {
             int changed = previous.bgr ? changed_cells(&previous, &current) : 0;
@@ -179,6 +179,7 @@ int CameraInit(intptr_t hwnd, int resolution, int snapshot_preset, unsigned w, u
     window = hwnd;
     viewfinder = resolution;
     posted_w = posted_h = 0;
+    update_interval = 50;
     free(previous.bgr);
     previous.bgr = NULL;
     if (running) return -1;
@@ -211,7 +212,7 @@ void RequestSnapshot(int preset, int format, const char *dir, const char *file, 
     else if (!directory_exists(dir)) status = -31;
     else {
         int counter = sd_geti(SETTINGS, "SnapshotCounter", 0) + 1;
-        set_int("SnapshotCounter", counter);
+        sd_seti(SETTINGS, "SnapshotCounter", counter);
         file_name(dir, file, padding, type, counter, snapshot_name, path);
         if (!write_image(path, &current, type, quality)) status = -32;
     }
@@ -262,21 +263,25 @@ int FindClosedFormatID(int w, int h)
     return best;
 }
 
+/* The directory of a "<dir>\*.*" pattern. */
+static void pattern_dir(const char *pattern, char *dir, size_t n)
+{
+    snprintf(dir, n, "%s", pattern);
+    char *star = strstr(dir, "\\*.*");
+    if (star) *star = 0;
+}
+
 int TestDirectory(const char *pattern)
 {
     char dir[512];
-    snprintf(dir, sizeof dir, "%s", pattern);
-    char *star = strstr(dir, "\\*.*");
-    if (star) *star = 0;
+    pattern_dir(pattern, dir, sizeof dir);
     return directory_exists(dir);
 }
 
 int GetNumberOfFiles(const char *pattern)
 {
     char dir[512], path[512];
-    snprintf(dir, sizeof dir, "%s", pattern);
-    char *star = strstr(dir, "\\*.*");
-    if (star) *star = 0;
+    pattern_dir(pattern, dir, sizeof dir);
     sd_unixpath(*dir ? dir : "\\", path, sizeof path);
     DIR *d = opendir(path);
     int n = 0;
@@ -326,16 +331,16 @@ void SetMotionDetectionValues(int enabled, double grid, double low, double high,
 }
 
 /* Overlays, imprint, view and sound settings: kept in camera.txt. */
-void SetDateTimePos(int pos) { set_int("DateTimePos", pos); }
-void SetCaptionPos(int pos) { set_int("CaptionPos", pos); }
-void SetCompassPos(int pos) { set_int("CompassPos", pos); }
+void SetDateTimePos(int pos) { sd_seti(SETTINGS, "DateTimePos", pos); }
+void SetCaptionPos(int pos) { sd_seti(SETTINGS, "CaptionPos", pos); }
+void SetCompassPos(int pos) { sd_seti(SETTINGS, "CompassPos", pos); }
 void SetCaptionString(const char *caption) { sd_set(SETTINGS, "Caption", caption); }
 void SetCaptureSoundFile(const char *file) { sd_set(SETTINGS, "CaptureSound", file); }
-void SetInfoOnOff(int on) { set_int("Info", on); }
-void DisplayCameraInfo(int on) { set_int("CameraInfo", on); }
-void ShowHistogram(int on) { set_int("Histogram", on); }
-void SetImageUpdateInterval(int ms) { set_int("UpdateInterval", ms); }
-int GetImageUpdateInterval(void) { return sd_geti(SETTINGS, "UpdateInterval", 50); }
+void SetInfoOnOff(int on) { sd_seti(SETTINGS, "Info", on); }
+void DisplayCameraInfo(int on) { sd_seti(SETTINGS, "CameraInfo", on); }
+void ShowHistogram(int on) { sd_seti(SETTINGS, "Histogram", on); }
+void SetImageUpdateInterval(int ms) { update_interval = ms; sd_seti(SETTINGS, "UpdateInterval", ms); }
+int GetImageUpdateInterval(void) { return update_interval; }
 void SetDigitalZoom(double zoom) { char v[32]; snprintf(v, sizeof v, "%.2f", zoom); sd_set(SETTINGS, "Zoom", v); }
 
 int GetFeature(unsigned id, int *available, int *min, int *max, int *current_value, int *step, int *def, int *automode, int *supportsauto)
@@ -385,7 +390,7 @@ int ScenesCount(void) { char name[128]; int n = 0; while (scene(n, name, sizeof 
 uint16_t *GetFirstScene(void) { scene_cursor = 0; return scene_at(scene_cursor++); }
 uint16_t *GetNextScene(void) { return scene_at(scene_cursor++); }
 int GetSceneIndex(void) { return sd_geti(SETTINGS, "Scene", 0); }
-int SetSceneIndex(int index) { if (index < 0 || index >= ScenesCount()) return -1; set_int("Scene", index); return 0; }
+int SetSceneIndex(int index) { if (index < 0 || index >= ScenesCount()) return -1; sd_seti(SETTINGS, "Scene", index); return 0; }
 uint16_t *GetScene(void) { return scene_at(GetSceneIndex()); }
 int SetScene(const char *name)
 {

@@ -33,7 +33,6 @@ static char generated[4][512];
 static unsigned char labels[4][2048];
 static int label_length[4];
 
-static void set_int(const char *key, int value) { char v[16]; snprintf(v, sizeof v, "%d", value); sd_set(SETTINGS, key, v); }
 
 /* The picture the imager sees: of the type asked for (0 BMP, 1 JPG) when there is one. */
 static char *picture(int type, size_t *len)
@@ -87,7 +86,7 @@ int ITCIMAGER_WinAsyncRead(intptr_t hwnd, int size, int sigcap)
     intptr_t owner = sigcap ? sigcap_window : video_window;
     if (owner && owner != hwnd) return -15;
     if (sigcap) sigcap_window = hwnd;
-    else { video_window = hwnd; set_int("Resolution", size); }
+    else { video_window = hwnd; sd_seti(SETTINGS, "Resolution", size); }
     if (!video_thread_started) {
         pthread_t thread;
         video_thread_started = 1;
@@ -104,7 +103,7 @@ int ITCIMAGER_StopAsync(intptr_t hwnd, int sigcap)
     return 0;
 }
 
-void SetVideoRunning(intptr_t hwnd, int on) { video_running = on; frame_acknowledged = 1; set_int("VideoRunning", on); }
+void SetVideoRunning(intptr_t hwnd, int on) { video_running = on; frame_acknowledged = 1; sd_seti(SETTINGS, "VideoRunning", on); }
 void SetPicReadyEvent(intptr_t token) { frame_acknowledged = 1; }
 
 int GetImageBuffer(unsigned char *buffer, int len)
@@ -132,34 +131,34 @@ void RequestRawPicture(intptr_t hwnd, unsigned char *buffer, int resolution, int
 }
 
 /* Settings: kept and reported back. */
-void UseJPG4Transport(int on) { set_int("JPG4Transport", on); }
-void SetHistogramCorr(intptr_t h, int on) { set_int("HistogramCorr", on); }
-void SetFlipPicture(intptr_t h, int on) { set_int("FlipPicture", on); }
-void SetMirrorPicture(intptr_t h, int on) { set_int("MirrorPicture", on); }
-void SetBrightness(intptr_t h, int value) { set_int("Brightness", value); }
-int SetOnscreenInfo(int on) { set_int("OnscreenInfo", on); return 1; }
-void SetOnscreenDateTime(int pos) { set_int("OnscreenDateTime", pos); }
-void SetOnscreenCaptionPos(int pos) { set_int("OnscreenCaptionPos", pos); }
+void UseJPG4Transport(int on) { sd_seti(SETTINGS, "JPG4Transport", on); }
+void SetHistogramCorr(intptr_t h, int on) { sd_seti(SETTINGS, "HistogramCorr", on); }
+void SetFlipPicture(intptr_t h, int on) { sd_seti(SETTINGS, "FlipPicture", on); }
+void SetMirrorPicture(intptr_t h, int on) { sd_seti(SETTINGS, "MirrorPicture", on); }
+void SetBrightness(intptr_t h, int value) { sd_seti(SETTINGS, "Brightness", value); }
+int SetOnscreenInfo(int on) { sd_seti(SETTINGS, "OnscreenInfo", on); return 1; }
+void SetOnscreenDateTime(int pos) { sd_seti(SETTINGS, "OnscreenDateTime", pos); }
+void SetOnscreenCaptionPos(int pos) { sd_seti(SETTINGS, "OnscreenCaptionPos", pos); }
 void SetOnscreenCaption(const char *caption) { sd_set(SETTINGS, "OnscreenCaption", caption); }
-void SetDrawMode(int mode) { set_int("DrawMode", mode); }
-void SetOnScreenLogo(int mode) { set_int("OnScreenLogo", mode); }
-int ITCSetIllumOn(int on) { set_int("IllumOn", on); return 1; }
-int ITCSetAimerOn(int on) { set_int("AimerOn", on); return 1; }
-int ITCSetLightMode(int mode) { set_int("LightMode", mode); return 1; }
+void SetDrawMode(int mode) { sd_seti(SETTINGS, "DrawMode", mode); }
+void SetOnScreenLogo(int mode) { sd_seti(SETTINGS, "OnScreenLogo", mode); }
+int ITCSetIllumOn(int on) { sd_seti(SETTINGS, "IllumOn", on); return 1; }
+int ITCSetAimerOn(int on) { sd_seti(SETTINGS, "AimerOn", on); return 1; }
+int ITCSetLightMode(int mode) { sd_seti(SETTINGS, "LightMode", mode); return 1; }
 int ITCGetLightMode(int *mode) { *mode = sd_geti(SETTINGS, "LightMode", 0); return 1; }
-void ITCSetImagingMode(int mode) { set_int("ImagingMode", mode); }
+void ITCSetImagingMode(int mode) { sd_seti(SETTINGS, "ImagingMode", mode); }
 void ITCGetImagingMode(int *mode) { *mode = sd_geti(SETTINGS, "ImagingMode", 0); }
-void ITCSetLightGoal(int goal) { set_int("LightGoal", goal); }
+void ITCSetLightGoal(int goal) { sd_seti(SETTINGS, "LightGoal", goal); }
 void ITCGetLightGoal(int *goal) { *goal = sd_geti(SETTINGS, "LightGoal", 0); }
-void ITCSetIllumLevel(int level) { set_int("IllumLevel", level); }
+void ITCSetIllumLevel(int level) { sd_seti(SETTINGS, "IllumLevel", level); }
 void ITCGetIllumLevel(int *level) { *level = sd_geti(SETTINGS, "IllumLevel", 0); }
-void ITCSetIllumFlashingMode(int mode) { set_int("IllumFlashingMode", mode); }
+void ITCSetIllumFlashingMode(int mode) { sd_seti(SETTINGS, "IllumFlashingMode", mode); }
 void ITCGetIllumFlashingMode(int *mode) { *mode = sd_geti(SETTINGS, "IllumFlashingMode", 0); }
-void ITCSetAimerFlashingMode(int mode) { set_int("AimerFlashingMode", mode); }
+void ITCSetAimerFlashingMode(int mode) { sd_seti(SETTINGS, "AimerFlashingMode", mode); }
 void ITCGetAimerFlashingMode(int *mode) { *mode = sd_geti(SETTINGS, "AimerFlashingMode", 0); }
-void ITCSetIllumination(int status) { set_int("Illumination", status); }
-void ITCSetPresetMode(int mode) { set_int("PresetMode", mode); }
-void ITCSetAimerDuration(int duration) { set_int("AimerDuration", duration); }
+void ITCSetIllumination(int status) { sd_seti(SETTINGS, "Illumination", status); }
+void ITCSetPresetMode(int mode) { sd_seti(SETTINGS, "PresetMode", mode); }
+void ITCSetAimerDuration(int duration) { sd_seti(SETTINGS, "AimerDuration", duration); }
 void ITCGetAimerDuration(int *duration) { *duration = sd_geti(SETTINGS, "AimerDuration", 0); }
 
 /* Signature capture: the picture is written to the file and the window told whether it was. */
@@ -176,14 +175,14 @@ void KickOffSigCapEvent(const char *file, int type, int aspect, int width, int h
 void ITCImager_SetUseScanTrigger(intptr_t hwnd, int on)
 {
     char path[1024];
-    set_int("UseScanTrigger", on);
+    sd_seti(SETTINGS, "UseScanTrigger", on);
     if (on && sd_path("trigger", path, sizeof path) && access(path, F_OK) == 0) {
         unlink(path);
         PostMessage(hwnd, WM_CAPTURE_ON_TRIGGER, 0, 0);
     }
 }
 
-void ITCIMAGER_CancelSigCap(void) { set_int("UseScanTrigger", 0); set_int("Cancelled", sd_geti(SETTINGS, "Cancelled", 0) + 1); }
+void ITCIMAGER_CancelSigCap(void) { sd_seti(SETTINGS, "UseScanTrigger", 0); sd_seti(SETTINGS, "Cancelled", sd_geti(SETTINGS, "Cancelled", 0) + 1); }
 
 /* Scenario capture. */
 static void scenario_key(int scenario, const char *field, char *out, size_t n) { snprintf(out, n, "%d/%s", scenario, field); }
@@ -237,7 +236,7 @@ void ExecuteCommands(void)
 }
 
 static void set_scenario(int s, const char *field, const char *value) { char k[64]; scenario_key(s, field, k, sizeof k); sd_set(SCENARIOS, k, value); }
-static void set_scenario_int(int s, const char *field, int value) { char v[16]; snprintf(v, sizeof v, "%d", value); set_scenario(s, field, v); }
+static void set_scenario_int(int s, const char *field, int value) { char k[64]; scenario_key(s, field, k, sizeof k); sd_seti(SCENARIOS, k, value); }
 void SetScenarioFilename(int s, const char *name) { set_scenario(s, "Filename", name); }
 void SetScenarioFileType(int s, int type) { set_scenario_int(s, "FileType", type); }
 void SetScenarioFilePadding(int s, int padding) { set_scenario_int(s, "FilePadding", padding); }

@@ -311,11 +311,8 @@ int ITCRFID_PlaySndFile(const uint16_t *sound)
 {
     char name[512], line[600];
     u16_to_utf8(sound, name, sizeof name);
-    size_t len = 0;
-    char *log = sd_read("rfidsounds.txt", &len);
-    snprintf(line, sizeof line, "%sfile %s\n", log ? log : "", name);
-    free(log);
-    return sd_write("rfidsounds.txt", line, strlen(line)) ? 0 : -1;
+    snprintf(line, sizeof line, "file %s\n", name);
+    return sd_append("rfidsounds.txt", line) ? 0 : -1;
 }
 
 /* A sound in memory is a WAV image; its RIFF size tells how long it is. */
@@ -323,15 +320,8 @@ int ITCRFID_PlaySndMemory(const unsigned char *sound)
 {
     if (!sound || memcmp(sound, "RIFF", 4) != 0) return -1;
     char line[64];
-    size_t len = 0;
     snprintf(line, sizeof line, "memory %u\n", (unsigned)(sound[4] | sound[5] << 8 | sound[6] << 16 | sound[7] << 24) + 8);
-    char *log = sd_read("rfidsounds.txt", &len);
-    char *all = malloc(len + strlen(line) + 1);
-    sprintf(all, "%s%s", log ? log : "", line);
-    int ok = sd_write("rfidsounds.txt", all, strlen(all));
-    free(all);
-    free(log);
-    return ok ? 0 : -1;
+    return sd_append("rfidsounds.txt", line) ? 0 : -1;
 }
 
 int SetUseScanTrigger(instance *in, int on)
@@ -342,9 +332,7 @@ int SetUseScanTrigger(instance *in, int on)
 
 int SetCommTimeOut(instance *in, int seconds)
 {
-    char value[16];
-    snprintf(value, sizeof value, "%d", seconds);
-    return sd_set(ATTRIBUTES, "CommTimeOut", value) ? 0 : -3450;
+    return sd_seti(ATTRIBUTES, "CommTimeOut", seconds) ? 0 : -3450;
 }
 
 /* What the reader reports once it is open: the lines of rfidevents.txt. */

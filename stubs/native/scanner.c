@@ -84,10 +84,8 @@ static const char *key(struct reader *r, const char *name)
 static int set_int(intptr_t h, const char *name, int value)
 {
     struct reader *r = reader_of(h);
-    char v[16];
     if (!r) return E_NAME;
-    snprintf(v, sizeof v, "%d", value);
-    sd_set(SETTINGS, key(r, name), v);
+    sd_seti(SETTINGS, key(r, name), value);
     return 0;
 }
 

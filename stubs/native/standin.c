@@ -104,6 +104,24 @@ int sd_set(const char *name, const char *key, const char *value)
     return ok;
 }
 
+int sd_seti(const char *name, const char *key, int value)
+{
+    char v[16];
+    snprintf(v, sizeof v, "%d", value);
+    return sd_set(name, key, v);
+}
+
+int sd_append(const char *name, const char *text)
+{
+    char path[1024];
+    if (!sd_path(name, path, sizeof path)) return 0;
+    FILE *f = fopen(path, "ab");
+    if (!f) return 0;
+    fputs(text, f);
+    fclose(f);
+    return 1;
+}
+
 void sd_unixpath(const char *in, char *out, size_t n)
 {
     snprintf(out, n, "%s", in ? in : "");

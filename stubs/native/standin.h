@@ -16,6 +16,9 @@ int sd_get(const char *name, const char *key, char *out, size_t n);
 int sd_geti(const char *name, const char *key, int def);
 /* Sets (or, with value NULL, removes) a key, keeping the other lines. */
 int sd_set(const char *name, const char *key, const char *value);
+int sd_seti(const char *name, const char *key, int value);
+/* Adds text at the end of the file. */
+int sd_append(const char *name, const char *text);
 /* A Windows CE path with backslashes as a path on this machine. */
 void sd_unixpath(const char *in, char *out, size_t n);
 /* UTF-16 (as the managed code hands it) to and from UTF-8; n counts the target's units. */
