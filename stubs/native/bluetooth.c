@@ -154,8 +154,9 @@ int ITC_DiscoverDevices(const char *type, const char *subtype, const char *done,
 {
     if (!catalogue) return ERROR_NOT_READY;
     xmlDocPtr range = in_range();
+    xmlNodePtr s = subtype_of(range, type, subtype);
     discovered_count = 0;
-    for (xmlNodePtr d = next_named(subtype_of(range, type, subtype) ? subtype_of(range, type, subtype)->children : NULL, "Device");
+    for (xmlNodePtr d = next_named(s ? s->children : NULL, "Device");
          d && discovered_count < 64; d = next_named(d->next, "Device"))
         copy_name(d, discovered[discovered_count++], 512);
     if (range) xmlFreeDoc(range);
