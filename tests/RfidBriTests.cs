@@ -376,7 +376,7 @@ namespace Tests
                 reader.EventHandlerNxpAlarm += sender => add("alarm");
                 bri.Events("EVT:BATTERY LOW\r\nEVT:THERMAL OVERTEMP 75C\r\nEVT:RADIO DUTY_CYCLE TIMELEFT 500\r\n" +
                            "EVT:TRIGGERACTION \"dock\" 1\r\nEVT:RESET\r\nEVT:ANTFAULT 3\r\nEVT:NXP ALARM\r\n");
-                Assert.True(BriSetup.WaitFor(() => { lock (seen) return seen.Count == 7; }));
+                Assert.True(BriSetup.WaitFor(() => { lock (seen) return seen.Count == 7; }), string.Join(";", seen));
                 foreach (var expected in new[] { "battery LOW", "thermal OVERTEMP 75", "radio 500", "action dock", "reset", "antenna 3", "alarm" })
                     Assert.Contains(expected, seen);
                 reader.Dispose();

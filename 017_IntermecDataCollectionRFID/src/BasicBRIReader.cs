@@ -359,20 +359,23 @@ namespace Intermec.DataCollection.RFID
 		/// <summary>Disconnects from the RFID reader device</summary>
 		public virtual void  Close()
 		{
+            // The event thread is stopped and joined before the read thread, so no event is
+            // delivered while the connection is being torn down. It is joined before this lock is
+            // taken: re-arming the trigger after an event takes the same lock, and the join would
+            // otherwise wait for it forever.
+            EventProcessor events = eventProcessor;
+            if (events != null)
+            {
+                events.stop();
+                if (events.myThread != null)
+                    events.myThread.Join();
+                eventProcessor = null;
+            }
+
             lock (this)
             {
                 try
                 {
-                    // The event thread is stopped and joined before the read thread, so no event
-                    // is delivered while the connection is being torn down.
-                    if (eventProcessor != null)
-                    {
-                        eventProcessor.stop();
-                        if (eventProcessor.myThread != null)
-                            eventProcessor.myThread.Join();
-                        eventProcessor = null;
-                    }
-				
                     if (readProcessor != null)
                     {
                         readProcessor.stop();
