@@ -11,12 +11,13 @@ namespace Tests
             "<Devices><Type Name=\"Printer\"><Subtype Name=\"Serial\">" +
             "<Device Name=\"PR2\" Default=\"1\"><Property Name=\"DeviceAddress\">00:11:22:33:44:02</Property>" +
             "<Property Name=\"Authentication\">1</Property></Device>" +
-            "<Device Name=\"PR3\"/></Subtype><Subtype Name=\"Bluetooth\"/></Type>" +
+            "<Device Name=\"PR3\"><Property Name=\"Protocol\">BTC</Property></Device></Subtype><Subtype Name=\"Bluetooth\"/></Type>" +
             "<Type Name=\"Scanner\"><Subtype Name=\"SPP\"/></Type></Devices>";
 
         const string InRange =
             "<Devices><Type Name=\"Printer\"><Subtype Name=\"Serial\">" +
-            "<Device Name=\"PR3\"><Property Name=\"DeviceAddress\">00:11:22:33:44:03</Property></Device>" +
+            "<Device Name=\"PR3\"><Property Name=\"DeviceAddress\">00:11:22:33:44:03</Property>" +
+            "<Property Name=\"Protocol\">BTM</Property></Device>" +
             "<Device Name=\"PR7\"><Property Name=\"DeviceAddress\">00:11:22:33:44:07</Property></Device>" +
             "</Subtype></Type></Devices>";
 
@@ -109,9 +110,12 @@ namespace Tests
                 Assert.Equal("PR3", utility.GetDefaultDevice("Printer", "Serial"));
                 utility.SetActiveDevice("Printer", "Serial", "PR2");
                 utility.SetDefaultDevice("Printer", "Serial", "PR2");
-                // PR3 is the one configured printer in range.
+                utility.SaveChanges();
+                Assert.Contains("<Device Name=\"PR2\" Default=\"1\" Active=\"1\"", s.Read("devices.xml"));
+                // PR3 is the one configured printer in range; it takes the protocol it was found with.
                 utility.AutoSelectDevice("Printer", "Serial");
                 Assert.Equal("PR3", utility.GetDefaultDevice("Printer", "Serial"));
+                Assert.Equal("BTM", utility.GetDeviceProperty("PR3", P.Protocol));
                 utility.SaveChanges();
                 Assert.Contains("<Device Name=\"PR3\" Default=\"1\" Active=\"1\"", s.Read("devices.xml"));
             }
@@ -125,6 +129,9 @@ namespace Tests
                 var utility = Open(s);
                 utility.SetDeviceProperty("PR3", P.Passkey, "1234");
                 Assert.Equal("1234", utility.GetDeviceProperty("PR3", P.Passkey));
+                // Without a name, the default device.
+                utility.SetDefaultDevice("Printer", "Serial", "PR3");
+                Assert.Equal("1234", utility.GetDeviceProperty(null, P.Passkey));
                 utility.SendDeviceProperties("PR3");
                 Assert.Contains("1234", s.Read("discovered.xml"));
                 utility.SetDeviceProperty("PR3", P.DeviceAddress, "changed");
@@ -143,6 +150,10 @@ namespace Tests
                 var utility = Open(s);
                 Assert.True(utility.IsBondWithDeviceNeeded("PR2"));
                 Assert.False(utility.IsBondWithDeviceNeeded("PR3"));
+                var e = Assert.Throws<DeviceUtilityException>(() => utility.BondWithDevice("PR2"));
+                Assert.Equal(1231, e.ErrorCode);
+                Assert.True(utility.IsBondWithDeviceNeeded("PR2"));
+                s.Write("discovered.xml", Catalogue);
                 utility.BondWithDevice("PR2");
                 Assert.False(utility.IsBondWithDeviceNeeded("PR2"));
             }

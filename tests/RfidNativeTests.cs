@@ -224,7 +224,7 @@ namespace Tests
                     Assert.Equal("1.2", reader.GetITCRFIDversion());
                 s.Write("rfid.txt", "Version=1.1\n");
                 var e = Assert.Throws<Exception>(() => new Reader());
-                Assert.Contains("Need ITCRFID.DLL v1.2 or higher", e.Message);
+                Assert.Equal("Installed version (1.01). Need ITCRFID.DLL v1.2 or higher", e.Message);
             }
         }
     }

@@ -7,8 +7,8 @@ namespace Tests
 {
     public class WlanTests
     {
-        const string Radio = "Radio=on\nSSID=Warehouse\nMAC=00:10:40:aa:bb:cc\nBSSID=00:0d:0e:01:02:03\n" +
-            "Association=0\nAuthMode=8\nLinkSpeed=540\nNetworkMode=1\nPowerMode=4\nRSSI=-61\nTxPower=100\n" +
+        const string Radio = "Radio=on\nSSID=Warehouse-North-Dock-Gate-000032\nMAC=00:10:40:aa:bb:cc\nBSSID=00:0d:0e:01:02:03\n" +
+            "Association=1\nAuthMode=8\nLinkSpeed=540\nNetworkMode=1\nPowerMode=4\nRSSI=-61\nTxPower=100\n" +
             "Wep=6\nIpAddress=10.1.2.3\nDHCP=1\nDriver=WLAGS46B1\n";
 
         static string Text(byte[] buffer) => Encoding.ASCII.GetString(buffer).TrimEnd('\0');
@@ -37,18 +37,18 @@ namespace Tests
                 var mac = new byte[C.MAC_ADDR_LEN];
                 var bssid = new byte[C.MAC_ADDR_LEN];
                 Assert.Equal(C.ERR_SUCCESS, WLAN80211api.GetSSID(ssid));
-                Assert.Equal("Warehouse", Text(ssid));
+                Assert.Equal("Warehouse-North-Dock-Gate-000032", Text(ssid));
                 Assert.Equal(C.ERR_SUCCESS, WLAN80211api.GetMac(mac));
                 Assert.Equal(new byte[] { 0x00, 0x10, 0x40, 0xaa, 0xbb, 0xcc }, mac);
                 Assert.Equal(C.ERR_SUCCESS, WLAN80211api.GetBSSID(bssid));
                 Assert.Equal(new byte[] { 0x00, 0x0d, 0x0e, 0x01, 0x02, 0x03 }, bssid);
-                WLAN80211api.GetAssociationStatus(out v); Assert.Equal(C.NDIS_RADIO_ASSOCIATED, v);
-                WLAN80211api.GetAuthenticationMode(out v); Assert.Equal(C.NDIS_RADIO_AUTH_MODE_WPA2_PSK, v);
-                WLAN80211api.GetLinkSpeed(out v); Assert.Equal(540, v);
-                WLAN80211api.GetNetworkMode(out v); Assert.Equal(C.NDIS_NET_MODE_ESS, v);
-                WLAN80211api.GetPowerMode(out v); Assert.Equal(C.NDIS_RADIO_POWER_MODE_FAST_PSP, v);
-                WLAN80211api.GetTXPower(out v); Assert.Equal(100, v);
-                WLAN80211api.GetWepStatus(out v); Assert.Equal(C.NDIS_ENCRYPTION_3_ENABLED, v);
+                Assert.Equal(C.ERR_SUCCESS, WLAN80211api.GetAssociationStatus(out v)); Assert.Equal(C.NDIS_RADIO_SCANNING, v);
+                Assert.Equal(C.ERR_SUCCESS, WLAN80211api.GetAuthenticationMode(out v)); Assert.Equal(C.NDIS_RADIO_AUTH_MODE_WPA2_PSK, v);
+                Assert.Equal(C.ERR_SUCCESS, WLAN80211api.GetLinkSpeed(out v)); Assert.Equal(540, v);
+                Assert.Equal(C.ERR_SUCCESS, WLAN80211api.GetNetworkMode(out v)); Assert.Equal(C.NDIS_NET_MODE_ESS, v);
+                Assert.Equal(C.ERR_SUCCESS, WLAN80211api.GetPowerMode(out v)); Assert.Equal(C.NDIS_RADIO_POWER_MODE_FAST_PSP, v);
+                Assert.Equal(C.ERR_SUCCESS, WLAN80211api.GetTXPower(out v)); Assert.Equal(100, v);
+                Assert.Equal(C.ERR_SUCCESS, WLAN80211api.GetWepStatus(out v)); Assert.Equal(C.NDIS_ENCRYPTION_3_ENABLED, v);
             }
         }
 

@@ -545,7 +545,7 @@ namespace Intermec.DataCollection.RFID
             // gives 11 and throws, while 1.2 gives 12 and passes.
             if ((vmaj * 10 + vmin) < 12)
                 throw new Exception("Installed version (" + vmaj + "." +
-                    vmin.ToString( "%02d") +
+                    vmin.ToString( "D2") +
                     "). Need ITCRFID.DLL v1.2 or higher");
         }
 

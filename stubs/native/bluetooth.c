@@ -4,6 +4,7 @@
        Bonded="1"><Property Name="DeviceAddress">...</Property></Device></Subtype></Type></Devices>
    ITC_SaveDeviceUtilityChanges writes it back. The devices in range are discovered.xml in
    STANDIN_DIR, in the same form; the control panel keeps its command line in controlpanel.txt.
+   A call without a device name acts on the default device (of the subtype, where one is named).
    Results: 0, or a Win32 error code; enumerations answer 259 at their end. */
 #include "standin.h"
 #include <libxml/parser.h>
@@ -53,15 +54,41 @@ static xmlNodePtr subtype_of(xmlDocPtr doc, const char *type, const char *subtyp
     return doc ? child(child(xmlDocGetRootElement(doc), "Type", type), "Subtype", subtype) : NULL;
 }
 
-/* The device of that name anywhere in a document. */
+static int flag(xmlNodePtr n, const char *attr)
+{
+    xmlChar *v = xmlGetProp(n, BAD_CAST attr);
+    int on = v && strcmp((const char *)v, "1") == 0;
+    xmlFree(v);
+    return on;
+}
+
+/* The device of that name in a subtype; with no name, the subtype's default device. */
+static xmlNodePtr device_in(xmlNodePtr subtype, const char *name)
+{
+    for (xmlNodePtr d = subtype ? subtype->children : NULL; d; d = d->next)
+        if (named(d, "Device", name) && (name || flag(d, "Default"))) return d;
+    return NULL;
+}
+
+/* The device of that name anywhere in a document; with no name, the first default device. */
 static xmlNodePtr find_device(xmlDocPtr doc, const char *name)
 {
     xmlNodePtr root = doc ? xmlDocGetRootElement(doc) : NULL;
     for (xmlNodePtr t = root ? root->children : NULL; t; t = t->next)
-        for (xmlNodePtr s = t->children; s; s = s->next)
-            for (xmlNodePtr d = s->children; d; d = d->next)
-                if (named(d, "Device", name)) return d;
+        for (xmlNodePtr s = t->children; s; s = s->next) {
+            xmlNodePtr d = device_in(s, name);
+            if (d) return d;
+        }
     return NULL;
+}
+
+/* The device in range that has the name of a catalogue device. */
+static xmlNodePtr seen_in(xmlDocPtr range, xmlNodePtr d)
+{
+    xmlChar *name = d ? xmlGetProp(d, BAD_CAST "Name") : NULL;
+    xmlNodePtr remote = name ? find_device(range, (const char *)name) : NULL;
+    xmlFree(name);
+    return remote;
 }
 
 static xmlDocPtr in_range(void)
@@ -78,14 +105,6 @@ static int copy_name(xmlNodePtr n, char *buf, unsigned cch)
     snprintf(buf, cch, "%s", v ? (const char *)v : "");
     xmlFree(v);
     return OK;
-}
-
-static int flag(xmlNodePtr n, const char *attr)
-{
-    xmlChar *v = xmlGetProp(n, BAD_CAST attr);
-    int on = v && strcmp((const char *)v, "1") == 0;
-    xmlFree(v);
-    return on;
 }
 
 /* Sets each property of one device on another. */
@@ -191,7 +210,7 @@ int ITC_AddDevice(const char *type, const char *subtype, const char *name)
 int ITC_RemoveDevice(const char *type, const char *subtype, const char *name)
 {
     if (!catalogue) return ERROR_NOT_READY;
-    xmlNodePtr d = child(subtype_of(catalogue, type, subtype), "Device", name);
+    xmlNodePtr d = device_in(subtype_of(catalogue, type, subtype), name);
     if (!d) return ERROR_NOT_FOUND;
     xmlUnlinkNode(d);
     xmlFreeNode(d);
@@ -208,9 +227,10 @@ int ITC_CheckDevice(const char *name)
 int ITC_TestDevice(const char *type, const char *subtype, const char *name)
 {
     if (!catalogue) return ERROR_NOT_READY;
-    if (!child(subtype_of(catalogue, type, subtype), "Device", name)) return ERROR_NOT_FOUND;
+    xmlNodePtr d = device_in(subtype_of(catalogue, type, subtype), name);
+    if (!d) return ERROR_NOT_FOUND;
     xmlDocPtr range = in_range();
-    int reached = find_device(range, name) != NULL;
+    int reached = seen_in(range, d) != NULL;
     if (range) xmlFreeDoc(range);
     return reached ? OK : ERROR_NETWORK_UNREACHABLE;
 }
@@ -219,10 +239,10 @@ int ITC_TestDevice(const char *type, const char *subtype, const char *name)
 static int mark(const char *type, const char *subtype, const char *name, const char *attr)
 {
     if (!catalogue) return ERROR_NOT_READY;
-    xmlNodePtr s = subtype_of(catalogue, type, subtype);
-    if (!child(s, "Device", name)) return ERROR_NOT_FOUND;
+    xmlNodePtr s = subtype_of(catalogue, type, subtype), chosen = device_in(s, name);
+    if (!chosen) return ERROR_NOT_FOUND;
     for (xmlNodePtr d = s->children; d; d = d->next)
-        if (named(d, "Device", NULL)) xmlSetProp(d, BAD_CAST attr, BAD_CAST (named(d, "Device", name) ? "1" : "0"));
+        if (named(d, "Device", NULL)) xmlSetProp(d, BAD_CAST attr, BAD_CAST (d == chosen ? "1" : "0"));
     return OK;
 }
 
@@ -238,20 +258,29 @@ int ITC_GetDefaultDevice(const char *type, const char *subtype, char *buf, unsig
     return ERROR_NOT_FOUND;
 }
 
-/* Picks the first configured device of the subtype that is in range as default and active. */
+static void set_property(xmlNodePtr d, const char *property, const char *value)
+{
+    xmlNodePtr p = child(d, "Property", property);
+    if (p) xmlNodeSetContent(p, BAD_CAST value);
+    else xmlNewProp(xmlNewTextChild(d, NULL, BAD_CAST "Property", BAD_CAST value), BAD_CAST "Name", BAD_CAST property);
+}
+
+/* Picks the first configured device of the subtype that is in range as default and active, with
+   the protocol of the device discovered. */
 int ITC_AutoSelectDevice(const char *type, const char *subtype)
 {
     if (!catalogue) return ERROR_NOT_READY;
-    xmlNodePtr s = subtype_of(catalogue, type, subtype);
+    xmlNodePtr s = subtype_of(catalogue, type, subtype), d, remote = NULL;
     xmlDocPtr range = in_range();
-    char name[512] = "";
-    for (xmlNodePtr d = s ? s->children : NULL; d && !*name; d = d->next) {
-        char candidate[512];
-        if (named(d, "Device", NULL) && copy_name(d, candidate, sizeof candidate) == OK && find_device(range, candidate))
-            strcpy(name, candidate);
-    }
+    for (d = next_named(s ? s->children : NULL, "Device"); d && !(remote = seen_in(range, d)); d = next_named(d->next, "Device"))
+        ;
+    xmlNodePtr protocol = child(remote, "Property", "Protocol");
+    xmlChar *v = protocol ? xmlNodeGetContent(protocol) : NULL;
+    if (v) set_property(d, "Protocol", (const char *)v);
+    xmlFree(v);
     if (range) xmlFreeDoc(range);
-    if (!*name) return ERROR_NOT_FOUND;
+    char name[512];
+    if (copy_name(d, name, sizeof name) != OK) return ERROR_NOT_FOUND;
     mark(type, subtype, name, "Default");
     return mark(type, subtype, name, "Active");
 }
@@ -272,9 +301,7 @@ int ITC_SetDeviceProperty(const char *name, const char *property, const char *va
     if (!catalogue) return ERROR_NOT_READY;
     xmlNodePtr d = find_device(catalogue, name);
     if (!d) return ERROR_NOT_FOUND;
-    xmlNodePtr p = child(d, "Property", property);
-    if (p) xmlNodeSetContent(p, BAD_CAST value);
-    else xmlNewProp(xmlNewTextChild(d, NULL, BAD_CAST "Property", BAD_CAST value), BAD_CAST "Name", BAD_CAST property);
+    set_property(d, property, value);
     return OK;
 }
 
@@ -285,7 +312,7 @@ static int exchange(const char *name, int send)
     xmlNodePtr d = find_device(catalogue, name);
     if (!d) return ERROR_NOT_FOUND;
     xmlDocPtr range = in_range();
-    xmlNodePtr remote = find_device(range, name);
+    xmlNodePtr remote = seen_in(range, d);
     int result = remote ? OK : ERROR_NETWORK_UNREACHABLE;
     if (remote && send) {
         char path[1024];
@@ -312,11 +339,16 @@ int ITC_IsBondWithDeviceNeeded(const char *name)
     return needed;
 }
 
+/* Bonds with a configured device that is in range. */
 int ITC_BondWithDevice(const char *name)
 {
     if (!catalogue) return ERROR_NOT_READY;
     xmlNodePtr d = find_device(catalogue, name);
     if (!d) return ERROR_NOT_FOUND;
+    xmlDocPtr range = in_range();
+    int reached = seen_in(range, d) != NULL;
+    if (range) xmlFreeDoc(range);
+    if (!reached) return ERROR_NETWORK_UNREACHABLE;
     xmlSetProp(d, BAD_CAST "Bonded", BAD_CAST "1");
     return OK;
 }

@@ -38,7 +38,9 @@ static unsigned query_text(const char *key, unsigned char *buf, size_t max, int 
     char value[300];
     if (needs_radio && !radio_on()) return ERR_QUERY_FAILED;
     if (!sd_get(WLAN, key, value, sizeof value)) return ERR_DATA_ACQ_FAILED;
-    snprintf((char *)buf, max, "%s", value);
+    size_t len = strlen(value) < max ? strlen(value) : max;
+    memcpy(buf, value, len);
+    if (len < max) buf[len] = 0; /* a value that fills the buffer (a 32-character SSID) has no end marker */
     return ERR_SUCCESS;
 }
 
