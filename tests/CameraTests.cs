@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Intermec.Multimedia;
 using Xunit;
@@ -40,10 +41,16 @@ namespace Tests
         {
             using (var s = Input(Color.Red))
             {
-                var camera = new Camera(Camera.ImageResolutionType.Medium);
+                UseMessageLoop();
+                var box = new PictureBox();
+                var camera = new Camera(box, Camera.ImageResolutionType.Medium);
                 Assert.False(camera.Streaming);
                 camera.Streaming = true;
                 Assert.True(camera.Streaming);
+                // A second camera is refused, and the first keeps its frames.
+                Assert.Throws<CameraException>(() => new Camera(Camera.ImageResolutionType.Lowest));
+                Frame(s, Color.Yellow);
+                Assert.True(Pump(() => box.Image != null && ((Bitmap)box.Image).GetPixel(5, 5).ToArgb() == Color.Yellow.ToArgb()));
                 camera.Dispose();
                 Assert.False(camera.Streaming);
             }
@@ -102,21 +109,25 @@ namespace Tests
                     camera.SnapshotEvent += (sender, e) => shots.Add(e);
                     camera.SnapshotFile.Directory = CeDir(s);
                     camera.SnapshotFile.ImageFormatType = Camera.ImageType.BMP;
+                    camera.SnapshotFile.FilenamePadding = Camera.FilenamePaddingType.IncrementalCounter;
                     camera.Streaming = true;
                     Assert.True(Pump(() => box.Image != null));
+                    // Back to back: each event names the file of its own snapshot.
                     camera.Snapshot(640, 480);
-                    Assert.True(Pump(() => shots.Count == 1));
+                    camera.Snapshot();
+                    Assert.True(Pump(() => shots.Count == 2));
                     Assert.Equal(Camera.SnapshotStatus.Ok, shots[0].Status);
-                    Assert.Equal(CeDir(s) + "\\Snapshot.bmp", shots[0].Filename);
-                    using (var shot = new Bitmap(Path.Combine(s.Dir, "Snapshot.bmp")))
+                    Assert.Equal(CeDir(s) + "\\Snapshot0001.bmp", shots[0].Filename);
+                    Assert.Equal(CeDir(s) + "\\Snapshot0002.bmp", shots[1].Filename);
+                    using (var shot = new Bitmap(Path.Combine(s.Dir, "Snapshot0001.bmp")))
                         Assert.Equal(Color.Blue.ToArgb(), shot.GetPixel(3, 3).ToArgb());
                     // A directory that went away after it was set.
                     Directory.CreateDirectory(Path.Combine(s.Dir, "gone"));
                     camera.SnapshotFile.Directory = CeDir(s) + "\\gone";
                     Directory.Delete(Path.Combine(s.Dir, "gone"));
                     camera.Snapshot();
-                    Assert.True(Pump(() => shots.Count == 2));
-                    Assert.Equal(Camera.SnapshotStatus.UnknownDirectory, shots[1].Status);
+                    Assert.True(Pump(() => shots.Count == 3));
+                    Assert.Equal(Camera.SnapshotStatus.UnknownDirectory, shots[2].Status);
                 }
             }
         }
@@ -128,12 +139,13 @@ namespace Tests
             using (var camera = new Camera(Camera.ImageResolutionType.Lowest))
             {
                 var file = camera.SnapshotFile;
+                file.Directory = CeDir(s);
                 var missing = Assert.Throws<CameraException>(() => file.Directory = CeDir(s) + "\\none");
                 Assert.Equal("Directory does not exist", missing.Message);
+                Assert.Equal(CeDir(s), file.Directory);
                 Assert.Throws<FormatException>(() => file.Directory = "relative");
                 Assert.Throws<FormatException>(() => file.Filename = "pic.jpg");
                 Assert.Throws<ArgumentOutOfRangeException>(() => file.JPGQuality = 101);
-                file.Directory = CeDir(s);
                 file.Filename = "Dock";
                 file.Save();
                 file.Filename = "Yard";
@@ -146,20 +158,37 @@ namespace Tests
         [Fact]
         public void CircularCapture()
         {
-            using (var s = Input(Color.Green))
+            using (var s = Input(Color.Red))
             using (var camera = new Camera(Camera.ImageResolutionType.Lowest))
             {
-                camera.CircularCaptureFile.Directory = CeDir(s);
+                var file = camera.CircularCaptureFile;
+                file.Directory = CeDir(s);
+                file.ImageFormatType = Camera.ImageType.BMP;
                 camera.Streaming = true;
-                camera.StartCircularCapture(Camera.ImageResolutionType.Lowest, 3, 0);
-                var end = DateTime.Now.AddSeconds(10);
-                while (camera.PictureStorageCount < 3 && DateTime.Now < end) System.Threading.Thread.Sleep(20);
-                Assert.Equal(3, camera.PictureStorageCount);
+                // A frame kept at most every 400 ms: red, blue, green.
+                camera.StartCircularCapture(Camera.ImageResolutionType.Lowest, 3, 400);
+                foreach (var next in new[] { Color.Blue, Color.Green, Color.Green })
+                {
+                    int kept = camera.PictureStorageCount;
+                    Assert.True(Pump(() => camera.PictureStorageCount > kept));
+                    Frame(s, next);
+                }
                 camera.StopCircularCapture(Camera.CaptureFrames.Newest, 2);
-                Assert.True(File.Exists(Path.Combine(s.Dir, "CircularCapture0001.jpg")));
-                Assert.True(File.Exists(Path.Combine(s.Dir, "CircularCapture0002.jpg")));
-                Assert.False(File.Exists(Path.Combine(s.Dir, "CircularCapture0003.jpg")));
                 Assert.Equal(0, camera.PictureStorageCount);
+                Assert.Equal(new[] { "CircularCapture0001.bmp", "CircularCapture0002.bmp" },
+                    Directory.GetFiles(s.Dir, "CircularCapture*").Select(Path.GetFileName).OrderBy(n => n));
+                foreach (var kept in new[] { Tuple.Create("0001", Color.Blue), Tuple.Create("0002", Color.Green) })
+                    using (var picture = new Bitmap(Path.Combine(s.Dir, "CircularCapture" + kept.Item1 + ".bmp")))
+                        Assert.Equal(kept.Item2.ToArgb(), picture.GetPixel(3, 3).ToArgb());
+                // Frames kept within one second each get a date-and-time name of their own.
+                file.FilenamePadding = Camera.FilenamePaddingType.DateTime;
+                file.Filename = "Ring";
+                camera.StartCircularCapture(Camera.ImageResolutionType.Lowest, 3, 0);
+                Assert.True(Pump(() => camera.PictureStorageCount == 3));
+                camera.StopCircularCapture(Camera.CaptureFrames.All, 0);
+                var names = Directory.GetFiles(s.Dir, "Ring*.bmp").Select(Path.GetFileName).ToArray();
+                Assert.Equal(3, names.Length);
+                Assert.All(names, n => Assert.Matches(@"^Ring\d{17}\.bmp$", n));
             }
         }
 

@@ -800,10 +800,8 @@ namespace  Intermec.Multimedia
 							{
 								tmpFilteredFilename="";
 							}
-							_Directory = tmpFilteredFilename;
-
 							//directory has to exist
-							string Tester = _Directory+"\\*.*";
+							string Tester = tmpFilteredFilename+"\\*.*";
 							// A nonzero result from TestDirectory means the directory exists. The
 							// existing file count is then handed to the GCL.
 							if (GCLwrapper.TestDirectory(Tester)!=0)
@@ -815,6 +813,7 @@ namespace  Intermec.Multimedia
 							{
 								throw new CameraException("Directory does not exist");
 							}
+							_Directory = tmpFilteredFilename;
 							
 							ApplySettings();
 						}

@@ -2,6 +2,7 @@
 // stand-in posts (hwnd, msg, wParam, lParam) through PostMessage of libdevicestandin.so, which
 // hands it here; WndProc then runs after the native call has returned: on the window's creating
 // thread when that thread runs a Windows Forms message loop, else on one worker thread, in order.
+// The native library is told the wParam of the message being handled (standin_set_delivering).
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -31,6 +32,9 @@ namespace Microsoft.WindowsCE.Forms
         [DllImport("libdevicestandin.so")]
         static extern void standin_set_post_callback(PostCallback callback);
 
+        [DllImport("libdevicestandin.so")]
+        static extern void standin_set_delivering(IntPtr wParam);
+
         static readonly Dictionary<IntPtr, MessageWindow> windows = new Dictionary<IntPtr, MessageWindow>();
         static readonly BlockingCollection<Action> worker = new BlockingCollection<Action>();
         static readonly PostCallback fromNative = (hwnd, msg, wParam, lParam) =>
@@ -39,10 +43,11 @@ namespace Microsoft.WindowsCE.Forms
             PostMessage(ref m);
         };
         static int lastHandle = 0x1000;
+        static bool native;
 
         static MessageWindow()
         {
-            try { standin_set_post_callback(fromNative); }
+            try { standin_set_post_callback(fromNative); native = true; }
             catch (DllNotFoundException) { }
             var thread = new Thread(() => { foreach (var action in worker.GetConsumingEnumerable()) action(); });
             thread.IsBackground = true;
@@ -92,6 +97,7 @@ namespace Microsoft.WindowsCE.Forms
         {
             lock (windows)
                 if (!windows.ContainsKey(Hwnd)) return;
+            if (native) standin_set_delivering(m.WParam);
             WndProc(ref m);
         }
 

@@ -7,7 +7,8 @@
    (and the frame size, as WM_FULLSCREEN, when it changes),
    and, with motion detection on, compares each frame with the one before on a 10x10 grid and
    posts the motion message. Snapshots and circular captures are written as JPEG (libjpeg) or
-   BMP. */
+   BMP; each snapshot's message carries its number as wParam, by which GetSnapshotValues, called
+   while the message is handled, names its file. */
 #include "standin.h"
 #include <dirent.h>
 #include <stdio.h>
@@ -27,6 +28,7 @@
 #define GRID 10
 
 int PostMessage(intptr_t hwnd, int msg, intptr_t wparam, intptr_t lparam);
+intptr_t standin_delivering(void);
 
 typedef struct { int w, h; unsigned char *bgr; } frame;   /* top-down rows of w*3 bytes */
 
@@ -36,9 +38,10 @@ static pthread_mutex_t lock = PTHREAD_MUTEX_INITIALIZER;
 static frame current, previous;
 static int viewfinder, posted_w, posted_h;
 static volatile int update_interval = 50;
-static char snapshot_name[260];
+static char snapshot_names[16][260];   /* by the number each snapshot's message carries */
+static unsigned snapshots;
 static struct { int enabled, frames; double grid, low, high, conn; } motion;
-static struct { int on, pool, interval, count, next; long last; frame *frames; char dir[260], file[128]; int padding, type, quality; } ring;
+static struct { int on, pool, interval, count, next; long last; long long newest, *times; frame *frames; char dir[260], file[128]; int padding, type, quality; } ring;
 
 
 static int read_frame(frame *f)
@@ -107,12 +110,19 @@ static int write_image(const char *path, const frame *f, int type, int quality)
     return 1;
 }
 
-/* dir (a CE path) + "\" + file + padding + extension, as the device names it; path is where it lands here. */
-static void file_name(const char *dir, const char *file, int padding, int type, int counter, char *name, char *path)
+static long long wall_ms(void) { struct timespec t; clock_gettime(CLOCK_REALTIME, &t); return t.tv_sec * 1000LL + t.tv_nsec / 1000000; }
+
+/* dir (a CE path) + "\" + file + padding + extension, as the device names it; path is where it
+   lands here. The DateTime padding is the picture's time, ms its milliseconds since 1970. */
+static void file_name(const char *dir, const char *file, int padding, int type, int counter, long long ms, char *name, char *path)
 {
     char pad[32] = "";
     if (padding == 1) snprintf(pad, sizeof pad, "%04d", counter);
-    else if (padding == 2) { time_t t = time(NULL); strftime(pad, sizeof pad, "%Y%m%d%H%M%S", localtime(&t)); }
+    else if (padding == 2) {
+        time_t t = ms / 1000;
+        size_t n = strftime(pad, sizeof pad, "%Y%m%d%H%M%S", localtime(&t));
+        snprintf(pad + n, sizeof pad - n, "%03d", (int)(ms % 1000));
+    }
     snprintf(name, 260, "%s\\%s%s.%s", dir, file, pad, type == 1 ? "bmp" : "jpg");
     sd_unixpath(name, path, 260);
 }
@@ -154,6 +164,8 @@ static void *camera_thread(void *unused)
             copy_frame(&previous, &current);
             if (ring.on && now_ms() - ring.last >= ring.interval) {
                 copy_frame(&ring.frames[ring.next], &current);
+                long long t = wall_ms();   /* each kept frame has a time, and so a name, of its own */
+                ring.times[ring.next] = ring.newest = t > ring.newest ? t : ring.newest + 1;
                 ring.next = (ring.next + 1) % ring.pool;
                 if (ring.count < ring.pool) ring.count++;
                 ring.last = now_ms();
@@ -176,13 +188,13 @@ static void *camera_thread(void *unused)
 int CameraInit(intptr_t hwnd, int resolution, int snapshot_preset, unsigned w, unsigned h)
 {
     pthread_t thread;
+    if (running) return -1;
     window = hwnd;
     viewfinder = resolution;
     posted_w = posted_h = 0;
     update_interval = 50;
     free(previous.bgr);
     previous.bgr = NULL;
-    if (running) return -1;
     running = 1;
     pthread_create(&thread, NULL, camera_thread, NULL);
     pthread_detach(thread);
@@ -213,14 +225,14 @@ void RequestSnapshot(int preset, int format, const char *dir, const char *file, 
     else {
         int counter = sd_geti(SETTINGS, "SnapshotCounter", 0) + 1;
         sd_seti(SETTINGS, "SnapshotCounter", counter);
-        file_name(dir, file, padding, type, counter, snapshot_name, path);
+        file_name(dir, file, padding, type, counter, wall_ms(), snapshot_names[++snapshots % 16], path);
         if (!write_image(path, &current, type, quality)) status = -32;
     }
     pthread_mutex_unlock(&lock);
-    PostMessage(window, WM_SNAPOK, 0, status);
+    PostMessage(window, WM_SNAPOK, status ? 0 : snapshots, status);
 }
 
-void GetSnapshotValues(char *name) { strcpy(name, snapshot_name); }
+void GetSnapshotValues(char *name) { strcpy(name, snapshot_names[standin_delivering() % 16]); }
 
 void ApplySettings(const char *dir, const char *file, int padding, int type, int quality)
 {
@@ -296,6 +308,7 @@ int StartCircularCapture(int format, int pool, int interval, const char *dir, co
     if (pool <= 0 || !directory_exists(dir)) return -1;
     pthread_mutex_lock(&lock);
     ring.frames = calloc(pool, sizeof(frame));
+    ring.times = calloc(pool, sizeof(long long));
     ring.pool = pool; ring.interval = interval; ring.count = 0; ring.next = 0; ring.last = 0;
     snprintf(ring.dir, sizeof ring.dir, "%s", dir);
     snprintf(ring.file, sizeof ring.file, "%s", file);
@@ -316,11 +329,12 @@ void StopCircularCapture(int selector, int count)
     for (int i = first; i < first + n; i++) {
         char name[260], path[260];
         int slot = (ring.next - ring.count + i + ring.pool) % ring.pool;
-        file_name(ring.dir, ring.file, ring.padding ? ring.padding : 1, ring.type, i - first + 1, name, path);
+        file_name(ring.dir, ring.file, ring.padding ? ring.padding : 1, ring.type, i - first + 1, ring.times[slot], name, path);
         write_image(path, &ring.frames[slot], ring.type, ring.quality);
     }
     for (int i = 0; i < ring.pool; i++) free(ring.frames[i].bgr);
     free(ring.frames);
+    free(ring.times);
     memset(&ring, 0, sizeof ring);
     pthread_mutex_unlock(&lock);
 }
