@@ -21,21 +21,22 @@ namespace Tests
         [Fact]
         public void NpcpPrinting()
         {
-            using (var s = new StandIn())
+            using (var s = new StandIn().Write("COM1", ""))
             {
                 var printer = new NPCPPrint(1);
                 printer.Open();
                 printer.Write(Encoding.ASCII.GetBytes("HELLO\r\n"));
                 printer.Close();
                 Assert.Equal("HELLO\r\n", s.Read("LPT9"));
-                Assert.True(NPCPPrint.StillPrinting);
+                // The driver is registered on the port, which must be there.
+                Assert.Throws<NPCPPrintException>(() => new NPCPPrint(6).Open());
             }
         }
 
         [Fact]
         public void NpcpWarningsAreRaisedAndPrintingGoesOn()
         {
-            using (var s = new StandIn().Write("printer.txt", "Error=223\n"))
+            using (var s = new StandIn().Write("COM1", "").Write("printer.txt", "Error=102\n"))
             {
                 NPCPPrint.NPCPEventSink.NPCPWarningHandler handler;
                 var codes = Warnings(out handler);
@@ -43,10 +44,12 @@ namespace Tests
                 {
                     var printer = new NPCPPrint();
                     printer.Open();
-                    s.Write("printer.txt", "DevErrors=4\n");
+                    // A frame not acknowledged at Write (0x1000 with warning 223) is sent again,
+                    // and printed once; the device error is taken by Close's poll.
+                    s.Write("printer.txt", "Error=0x10DF\nDevErrors=4\n");
                     printer.Write(new byte[] { 0x41 });
                     printer.Close();
-                    Assert.Equal(new[] { 223, 224 }, codes);
+                    Assert.Equal(new[] { 102, 223, 224 }, codes);
                     Assert.Equal("A", s.Read("LPT9"));
                 }
                 finally { NPCPPrint.NPCPEventSink.NPCPWarningEvent -= handler; }
@@ -56,7 +59,7 @@ namespace Tests
         [Fact]
         public void AFatalNpcpErrorBecomesNpcpPrintException()
         {
-            using (new StandIn().Write("printer.txt", "Error=222\n"))
+            using (new StandIn().Write("COM1", "").Write("printer.txt", "Error=222\n"))
             {
                 var e = Assert.Throws<NPCPPrintException>(() => new NPCPPrint().Open());
                 Assert.Equal(NPCPPrintException.ERROR_NPCP, e.ErrorCode);
@@ -69,7 +72,7 @@ namespace Tests
         [Fact]
         public void ChangeWarning2ErrorTurnsAWarningIntoAnError()
         {
-            using (new StandIn().Write("printer.txt", "Error=226\n"))
+            using (var s = new StandIn().Write("COM1", "").Write("printer.txt", "Error=226\n"))
             {
                 NPCPPrint.NPCPEventSink.NPCPWarningHandler handler;
                 var codes = Warnings(out handler, escalate: true);
@@ -79,6 +82,13 @@ namespace Tests
                     Assert.Equal(new[] { 226 }, codes);
                     Assert.Equal(226, e.NPCPError);
                     Assert.False(NPCPPrint.StillPrinting);
+                    // Open again, and printing goes on.
+                    var again = new NPCPPrint();
+                    again.Open();
+                    again.Write(new byte[] { 0x42 });
+                    again.Close();
+                    Assert.True(NPCPPrint.StillPrinting);
+                    Assert.Equal("B", s.Read("LPT9"));
                 }
                 finally { NPCPPrint.NPCPEventSink.NPCPWarningEvent -= handler; }
             }
@@ -87,7 +97,7 @@ namespace Tests
         [Fact]
         public void SerialPortCalls()
         {
-            using (var s = new StandIn().Write("COM1", ""))
+            using (var s = new StandIn().Write("COM1", "ACK\r\n").Write("COM3", ""))
             {
                 int port = SP.CreateFile("COM1:", SP.DWDESIREDACCESS_VALUES.GENERIC_READ | SP.DWDESIREDACCESS_VALUES.GENERIC_WRITE, 0, 0,
                     SP.DWCREATIONDISPOSTION_VALUES.OPEN_EXISTING, SP.DWFLAGSANDATTRIBUTES_VALUES.FILE_ATTRIBUTE_NORMAL, 0);
@@ -102,11 +112,26 @@ namespace Tests
                 SP.GetCommTimeouts(port, ref readTimeouts);
                 Assert.Equal(500u, readTimeouts.ReadTotalTimeoutConstant);
                 SP.EscapeCommFunction(port, EscapeFunction.SETDTR);
+                var badFunction = Assert.Throws<SerialPortException>(() => SP.EscapeCommFunction(port, (EscapeFunction)12));
+                Assert.Equal(87, badFunction.ErrorCode);
+                // What the device sent.
+                var buffer = new byte[8];
+                int got = 0;
+                SP.ReadFile(port, buffer, 3, ref got, 0);
+                Assert.Equal("ACK", Encoding.ASCII.GetString(buffer, 0, got));
+                SP.GetRawCommResponse(port, buffer, ref got);
+                Assert.Equal("\r\n", Encoding.ASCII.GetString(buffer, 0, got));
                 int written = 0;
                 SP.WriteFile(port, new byte[] { 1, 2, 3 }, 3, ref written, 0);
                 Assert.Equal(3, written);
                 SP.CloseHandle(port);
-                Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(Path.Combine(s.Dir, "COM1")));
+                Assert.Equal(new byte[] { 0x41, 0x43, 0x4B, 13, 10, 1, 2, 3 }, File.ReadAllBytes(Path.Combine(s.Dir, "COM1")));
+                // The settings of a closed port are not another port's.
+                int com3 = SP.CreateFile("COM3:", SP.DWDESIREDACCESS_VALUES.GENERIC_READ, 0, 0,
+                    SP.DWCREATIONDISPOSTION_VALUES.OPEN_EXISTING, SP.DWFLAGSANDATTRIBUTES_VALUES.FILE_ATTRIBUTE_NORMAL, 0);
+                SP.GetCommState(com3, ref read);
+                Assert.Equal(0u, read.BaudRate);
+                SP.CloseHandle(com3);
                 var e = Assert.Throws<SerialPortException>(() => SP.WriteFile(port, new byte[1], 1, ref written, 0));
                 Assert.Equal(6, e.ErrorCode);
                 Assert.Equal("WriteFile", e.MethodName);
@@ -117,12 +142,14 @@ namespace Tests
         }
 
         const string Config = "<LinePrinter><Printer ID=\"PB42\"><Port>COM1:</Port><ResetFont>1B 40</ResetFont></Printer>" +
-                              "<Printer ID=\"PB50\"><Port>COM2:</Port></Printer></LinePrinter>";
+                              "<Printer ID=\"PR3\"><Port>COM3:</Port><ResetFont>1B 21</ResetFont></Printer>" +
+                              "<Printer ID=\"PB50\"><Port>COM2:</Port></Printer>" +
+                              "<Printer ID=\"RW9\"><Port>COM1:</Port><ResetFont>1B 4G</ResetFont></Printer></LinePrinter>";
 
         [Fact]
         public void LinePrinter()
         {
-            using (var s = new StandIn().Write("COM1", "").Write("config.xml", Config))
+            using (var s = new StandIn().Write("COM1", "").Write("COM3", "").Write("config.xml", Config))
             {
                 var status = new List<string>();
                 var printer = new LinePrinter { ConfigurationFile = Path.Combine(s.Dir, "config.xml"), PrinterID = "PB42" };
@@ -137,6 +164,15 @@ namespace Tests
                 Assert.Equal(new[] { "Printing on COM1:", "Font reset", "Cancelled" }, status);
                 var notOpen = Assert.Throws<LinePrinterException>(() => printer.ResetFont());
                 Assert.Equal(LinePrinterErrorType.NotOpen, notOpen.ErrorType);
+                // Another printer prints on its own port; Dispose ends the job.
+                printer.Open();
+                printer.Open("PR3");
+                printer.ResetFont();
+                Assert.Equal(new byte[] { 0x1B, 0x21 }, File.ReadAllBytes(Path.Combine(s.Dir, "COM3")));
+                Assert.Equal(new byte[] { 0x1B, 0x40 }, File.ReadAllBytes(Path.Combine(s.Dir, "COM1")));
+                printer.Dispose();
+                Assert.False(Intermec.Print.LinePrinter.StillPrinting);
+                Assert.Equal("Cancelled", status[status.Count - 1]);
             }
         }
 
@@ -150,6 +186,8 @@ namespace Tests
                 printer.WarningMessageEventEx += (sender, e) => warnings.Add(e.Message);
                 var noEntry = Assert.Throws<LinePrinterException>(() => printer.Open("PB99"));
                 Assert.Equal(LinePrinterErrorType.Configuration, noEntry.ErrorType);
+                var notHex = Assert.Throws<LinePrinterException>(() => printer.Open("RW9"));
+                Assert.Equal(LinePrinterErrorType.Configuration, notHex.ErrorType);
                 var noPort = Assert.Throws<LinePrinterException>(() => printer.Open("PB50", 2));
                 Assert.Equal(LinePrinterErrorType.Port, noPort.ErrorType);
                 Assert.Equal(2, noPort.ErrorCode);

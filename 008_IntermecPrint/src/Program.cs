@@ -115,9 +115,20 @@ namespace Intermec.Print
             }
             if (entry == null || entry["Port"] == null)
                 throw new LinePrinterException(LinePrinterErrorType.Configuration, 0, LinePrinterMethodId.Open, "No printer entry " + name + " in " + configurationFile);
+            byte[] reset;
+            try
+            {
+                reset = entry["ResetFont"] == null ? new byte[0] : Array.ConvertAll(
+                    entry["ResetFont"].InnerText.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries), b => Convert.ToByte(b, 16));
+            }
+            catch (Exception e) when (e is FormatException || e is OverflowException)
+            {
+                throw new LinePrinterException(LinePrinterErrorType.Configuration, 0, LinePrinterMethodId.Open, "ResetFont of " + name + " is not hex bytes", null, e);
+            }
+            // Another printer is opened on its own port: the current job ends first.
+            Cancel();
             portName = entry["Port"].InnerText.Trim();
-            resetSequence = entry["ResetFont"] == null ? new byte[0] : Array.ConvertAll(
-                entry["ResetFont"].InnerText.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries), b => Convert.ToByte(b, 16));
+            resetSequence = reset;
             for (int attempt = 1; port == -1; attempt++)
             {
                 try
@@ -162,6 +173,13 @@ namespace Intermec.Print
         private string portName;
         private byte[] resetSequence;
         private int port = -1;
+
+        /// <summary>Releases the port as Cancel does.</summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing) Cancel();
+            base.Dispose(disposing);
+        }
 
         private void Status(string message)
         {

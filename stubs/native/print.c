@@ -1,7 +1,8 @@
 /* Stand-in for the Windows CE file and serial-port functions of coredll.dll, and for the line
    printer driver's LinePrtDll.dll (NPCP). A port "COM1:" is the file COM1 in STANDIN_DIR, which
-   must exist; "LPT9:" exists once the NPCP driver is registered, and what is written to it lands
-   in the file LPT9. Other names are files (backslashes as slashes). The printer's state is
+   must exist; "LPT9:" exists once the NPCP driver is registered on such a port, and what is
+   written to it lands in the file LPT9, unless the pending Error says that the frame was not
+   acknowledged (bit 0x1000). Serial settings belong to the open handle. Other names are files (backslashes as slashes). The printer's state is
    printer.txt in STANDIN_DIR, each key reported once: Error (the next NPCP error code), Status (the
    buffer state nibble, 0 = empty) and DevErrors (device error bits). */
 #include "standin.h"
@@ -14,12 +15,14 @@
 
 #define ERROR_FILE_NOT_FOUND 2
 #define ERROR_INVALID_HANDLE 6
+#define ERROR_WRITE_FAULT 29
 #define ERROR_INVALID_PARAMETER 87
 #define IOCTL_NPCP_ERROR 0x001B100C
 #define IOCTL_NPCP_IOCTL 0x001B1014
 #define MAX_HANDLES 1024
+#define FRAME_NOT_ACKED 0x1000
 
-static int lpt_registered;
+static int lpt_registered, lpt_handle = -1;
 static unsigned char comm_state[MAX_HANDLES][28], comm_timeouts[MAX_HANDLES][20];
 
 static int fail(int error) { errno = error; return 0; }
@@ -44,12 +47,16 @@ int CreateFile(const uint16_t *name, unsigned desired, int share, int security, 
         fd = open(path, O_RDWR | (disposition == 3 ? 0 : O_CREAT), 0644);
     }
     if (fd < 0 || fd >= MAX_HANDLES) { errno = ERROR_FILE_NOT_FOUND; return -1; }
+    memset(comm_state[fd], 0, sizeof comm_state[fd]);
+    memset(comm_timeouts[fd], 0, sizeof comm_timeouts[fd]);
+    if (strcmp(device, "LPT9") == 0) lpt_handle = fd;
     return fd;
 }
 
 int WriteFile(int h, const unsigned char *buffer, int count, int *written, int overlapped)
 {
     if (!valid(h)) return fail(ERROR_INVALID_HANDLE);
+    if (h == lpt_handle && (sd_geti("printer.txt", "Error", 0) & FRAME_NOT_ACKED)) { *written = 0; return fail(ERROR_WRITE_FAULT); }
     ssize_t n = write(h, buffer, count);
     *written = n < 0 ? 0 : (int)n;
     return n == count ? 1 : fail(ERROR_INVALID_HANDLE);
@@ -66,6 +73,7 @@ int ReadFile(int h, unsigned char *buffer, int count, int *got, int overlapped)
 int CloseHandle(int h)
 {
     if (!valid(h)) return fail(ERROR_INVALID_HANDLE);
+    if (h == lpt_handle) lpt_handle = -1;
     close(h);
     return 1;
 }
@@ -101,12 +109,14 @@ int DeregisterDevice(int device)
 }
 
 /* LinePrtDll.dll: registers the NPCP driver (a file that must exist) as LPT<index>, over the
-   port named by the 6 one-byte characters of info. */
+   port named by the 6 one-byte characters of info ("COMn:"), which must exist as a port does. */
 int RegisterDevice_Interop(const char *type, int index, const char *module, const char *info)
 {
-    char path[1024];
+    char path[1024], port[8], port_path[1024];
     sd_unixpath(module, path, sizeof path);
-    if (strcmp(type, "LPT") != 0 || index != 9 || access(path, F_OK) != 0 || strncmp(info, "COM", 3) != 0) return 0;
+    snprintf(port, sizeof port, "%.*s", (int)strcspn(info, ":"), info);
+    if (strcmp(type, "LPT") != 0 || index != 9 || access(path, F_OK) != 0 || strncmp(port, "COM", 3) != 0 ||
+        !sd_path(port, port_path, sizeof port_path) || access(port_path, F_OK) != 0) { errno = ERROR_FILE_NOT_FOUND; return 0; }
     lpt_registered = 1;
     return 9;
 }
