@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
@@ -29,6 +30,16 @@ namespace Tests
         internal static void UseMessageLoop()
         {
             SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+        }
+
+        /// <summary>Whether a thread of this process has that name.</summary>
+        static bool ThreadRuns(string name)
+        {
+            return Directory.GetDirectories("/proc/self/task").Any(task =>
+            {
+                try { return File.ReadAllText(Path.Combine(task, "comm")).Trim() == name; }
+                catch (IOException) { return false; }
+            });
         }
 
         static void WritePicture(StandIn s, Color color)
@@ -128,7 +139,7 @@ namespace Tests
         [Fact]
         public void DeviceNotificationsFillDevices()
         {
-            using (new StandIn().Write("scannerdevices.txt", "1|Internal imager|EV15|COM1:\n3|Ring scanner|SR61|COM3:\n")
+            using (var s = new StandIn().Write("scannerdevices.txt", "1|Internal imager|EV15|COM1:\n3|Ring scanner|SR61|COM3:\n")
                                 .Write("barcodes.txt", "1 0 RING\n"))
             {
                 UseMessageLoop();
@@ -148,6 +159,21 @@ namespace Tests
                     reader.ScannerOn = true;
                     Assert.True(Pump(() => read != null));
                     Assert.Same(reader.Devices[0], read.MyDevice);
+                    // The ring scanner goes away and the imager is disabled.
+                    s.Write("scannerdevices.txt", "1|Internal imager|EV15|COM1:|1\n");
+                    Assert.True(Pump(() => notices.Count == 4));
+                    Assert.Equal("DeviceRemoved DeviceDisconnected 101", notices[2]);
+                    Assert.Equal("DevicePortStateChange DeviceDisabled 100", notices[3]);
+                    Assert.Single(reader.Devices);
+                    Assert.False(reader.Devices[0].Online);
+                }
+                // A second reader is told of the devices as the first was.
+                using (var second = new BarcodeReader())
+                {
+                    var notices = new List<string>();
+                    second.ScannerNotify += (sender, e) => notices.Add(e.GroupEvent + " " + e.PortState + " " + e.DeviceInfo.DeviceHandle);
+                    Assert.True(Pump(() => notices.Count == 1));
+                    Assert.Equal("DeviceAdded DeviceDisabled 100", notices[0]);
                 }
             }
         }
@@ -200,7 +226,10 @@ namespace Tests
                     Assert.True(Pump(() => box.Image != null));
                     Assert.Equal(Color.Red.ToArgb(), ((Bitmap)box.Image).GetPixel(0, 0).ToArgb());
                     imager.VideoRunning = false;
+                    Assert.True(ThreadRuns("imager-video"));
                 }
+                // With no window reading pictures the video thread ends, so a program can end.
+                Assert.True(Pump(() => !ThreadRuns("imager-video")));
             }
         }
 
@@ -262,7 +291,7 @@ namespace Tests
         [Fact]
         public void SignatureCaptureWritesThePicture()
         {
-            using (var s = new StandIn())
+            using (var s = new StandIn().Write("imager.txt", "AimerDuration=300\n"))
             {
                 WritePicture(s, Color.Black);
                 UseMessageLoop();
@@ -278,6 +307,7 @@ namespace Tests
                     Assert.Equal(file, files[0]);
                     Assert.True(File.Exists(file));
                     Assert.Contains("SigCapShape=2 400 400 0 0 8", s.Read("imager.txt"));
+                    Assert.Contains("AimerDuration=0", s.Read("imager.txt"));
                     // On the trigger: the pulled trigger starts the capture.
                     s.Write("trigger", "");
                     string onTrigger = Path.Combine(s.Dir, "trigger.bmp");
@@ -289,7 +319,7 @@ namespace Tests
                     capture.DoSigCapture(file, Imager.FileModeType.BMP);
                     Assert.True(Pump(() => failed));
                 }
-                Assert.Contains("AimerDuration=0", s.Read("imager.txt"));
+                Assert.Contains("AimerDuration=300", s.Read("imager.txt"));
             }
         }
 
@@ -306,14 +336,26 @@ namespace Tests
                     DirectionEventArgs direction = null;
                     capture.Capture += (sender, e) => captured = e;
                     capture.Direction += (sender, e) => direction = e;
-                    Assert.True(Pump(() => captured != null && direction != null));
+                    // The settings made after construction apply to the capture.
+                    string ceDir = s.Dir.Replace('/', '\\');
+                    capture.Scenario2.Filename = ceDir + "\\label.jpg";
+                    capture.Scenario2.FileOutputFormat = scenario.FileOutputFormatType.BMP;
+                    Assert.Throws<ArgumentException>(() => capture.Scenario2.QualitySetting = 150);
+                    Assert.DoesNotContain("ImageQuality=150", s.Read("scenarios.txt"));
+                    // Each pull of the trigger: a line of what the imager sees.
+                    s.Write("trigger", "");
+                    Assert.True(Pump(() => captured != null));
                     Assert.Equal(2, captured.Scenario);
-                    Assert.Equal("\\SigCap.jpg", captured.Filename);
+                    Assert.Equal(ceDir + "\\label.bmp", captured.Filename);
                     Assert.Equal("0123456789012", captured.strDataBuffer);
+                    Assert.True(File.Exists(Path.Combine(s.Dir, "label.bmp")));
+                    s.Write("trigger", "");
+                    Assert.True(Pump(() => direction != null));
                     capture.Scenario2.BarcodeLength = 13;
                     capture.Scenario2.Apply();
                     Assert.Contains("1/128=13", s.Read("scenarios.txt"));
                 }
+                Assert.True(Pump(() => !ThreadRuns("imager-sigcap2")));
             }
         }
 
@@ -342,13 +384,14 @@ namespace Tests
         [Fact]
         public void MemoryButton()
         {
-            using (var s = new StandIn().Write("button.txt", "Serial=0000012A9B01\nCreator=ACME\nFile.LOG=first\n"))
+            using (var s = new StandIn().Write("button.txt", Button))
             {
                 byte contact = 0;
                 Assert.Equal(0, Blink.Blink_On(1, 9600, 0));
                 Blink.Blink_Contact(ref contact);
                 Assert.Equal(1, contact);
                 Assert.Equal(Blink.btnErrNone, Blink.Blink_BtnRead(0, "", (short)Blink.BtnReadKind.kBtnRead_All));
+                Assert.Equal((ushort)Blink.BtnReadKind.kBtnRead_All, Blink.Blink_BtnGetReadKind());
                 Assert.Equal(1, Blink.Blink_BtnGetNumFiles());
                 var name = new StringBuilder(32);
                 ushort size = 0;
@@ -360,14 +403,77 @@ namespace Tests
                 Assert.Equal("0000012A9B01", serial.ToString());
                 Blink.Blink_BtnSelectFile(0, 0);
                 Blink.Blink_BtnFileAppendStr(",second");
+                Blink.Blink_BtnFileWriteBlk("ABCDEF", 3);
                 Blink.Blink_BtnFileSetPos(0);
                 var text = new StringBuilder(64);
                 Blink.Blink_BtnFileReadStr(text, 64);
-                Assert.Equal("first,second", text.ToString());
+                Assert.Equal("first,secondABC", text.ToString());
                 Assert.Equal(Blink.btnErrNone, Blink.Blink_BtnWrite());
-                Assert.Contains("File.LOG=first,second", s.Read("button.txt"));
+                Assert.Contains("File.LOG=first,secondABC", s.Read("button.txt"));
                 Blink.Blink_Off();
                 Assert.Equal(Blink.btnErrRead, Blink.Blink_BtnRead(0, "", 0));
+            }
+        }
+
+        const string Button = "Serial=0000012A9B01\nCreator=ACME\nLot=7\nRun=123456\nAttributes=5\nVersion=2.1\n" +
+                              "BlinkVersion=1.4\nDLLVersion=3.2\nDLLInfo=77\nFile.LOG=first\n";
+
+        [Fact]
+        public void MemoryButtonDetailsLockUndoAndFiles()
+        {
+            using (var s = new StandIn().Write("button.txt", Button).Write("cfg.txt", "x=1"))
+            {
+                byte major = 0, minor = 0;
+                ulong info = 0;
+                Blink.Blink_GetVersion(ref major, ref minor);
+                Assert.Equal("2.1", major + "." + minor);
+                Blink.Blink_GetBlinkVersion(ref major, ref minor);
+                Assert.Equal("1.4", major + "." + minor);
+                Blink.Blink_DLLVersion(ref major, ref minor);
+                Assert.Equal("3.2", major + "." + minor);
+                Assert.Equal(0, Blink.Blink_GetDLLVersion(ref major, ref minor, ref info));
+                Assert.Equal(77ul, info);
+                Blink.Blink_On(1, 9600, 0);
+                Blink.Blink_BtnRead(0, "", (short)Blink.BtnReadKind.kBtnRead_4K);
+                Assert.Equal((ushort)Blink.BtnReadKind.kBtnRead_4K, Blink.Blink_BtnGetReadKind());
+                ushort lot = 0;
+                uint run = 0;
+                var serial = new byte[6];
+                Blink.Blink_BtnGetLotNumber(ref lot);
+                Blink.Blink_BtnGetRunNumber(ref run);
+                Blink.Blink_BtnGetSerialNum(serial);
+                Assert.Equal(7, lot);
+                Assert.Equal(123456u, run);
+                Assert.Equal(new byte[] { 0x00, 0x00, 0x01, 0x2A, 0x9B, 0x01 }, serial);
+                Assert.Equal(5, Blink.Blink_BtnGetAttributes());
+                // Files to and from paths, a file made larger, and back to what was read.
+                Assert.Equal(0, Blink.Blink_BtnFileReallocate(0, 8, (byte)'-'));
+                Assert.Equal(0, Blink.Blink_SaveButtonFile(0, Path.Combine(s.Dir, "log.txt")));
+                Assert.Equal("first---", s.Read("log.txt"));
+                Assert.Equal(0, Blink.Blink_SaveFileToButton("CFG", Path.Combine(s.Dir, "cfg.txt")));
+                Assert.Equal(0, Blink.Blink_SaveButtonFileByName("CFG", Path.Combine(s.Dir, "copy.txt")));
+                Assert.Equal("x=1", s.Read("copy.txt"));
+                Assert.Equal(2, Blink.Blink_BtnGetNumFiles());
+                Assert.Equal(0, Blink.Blink_BtnUndo());
+                Assert.Equal(1, Blink.Blink_BtnGetNumFiles());
+                Blink.Blink_SaveButtonFile(0, Path.Combine(s.Dir, "log.txt"));
+                Assert.Equal("first", s.Read("log.txt"));
+                // A locked button takes no changes until it is unlocked.
+                Assert.Equal(0, Blink.Blink_BtnLock(Encoding.ASCII.GetBytes("KEEP\0")));
+                Assert.Equal(Blink.btnErrLocked, Blink.Blink_BtnAddFile("NEW", 4, 0x20));
+                Assert.Equal(0, Blink.Blink_BtnWrite());
+                string written = s.Read("button.txt");
+                Assert.Contains("Creator=KEEP", written);
+                Assert.Contains("Locked=1", written);
+                Assert.Contains("Version=2.1", written);
+                Assert.Equal(0, Blink.Blink_BtnUnlock());
+                Assert.Equal(0, Blink.Blink_BtnAddFile("NEW", 4, 0x20));
+                // The progress window and mode are kept.
+                Blink.Blink_RegisterProgressHWND(new IntPtr(0x1234));
+                Blink.Blink_SetProgressMode(2);
+                Assert.Contains("ProgressHWND=4660", s.Read("blink.txt"));
+                Assert.Contains("ProgressMode=2", s.Read("blink.txt"));
+                Blink.Blink_Off();
             }
         }
     }

@@ -16,7 +16,7 @@ namespace Intermec.DataCollection
         internal unsafe void SendScanGetData(IntPtr wParam)
         {
             int bytes, symbology, dataType, hDevice;
-            ITCScanWrapper.GetScannedDataValues2((IntPtr)_comHandle, &bytes, &symbology, &dataType, BCDataBuffer, &hDevice);
+            ITCScanWrapper.GetScannedDataValues2(wndProc.Hwnd, &bytes, &symbology, &dataType, BCDataBuffer, &hDevice);
             BCBytesInBuffer = (uint)bytes;
             BCSymbology = (uint)symbology;
             BCDataType = (uint)dataType;

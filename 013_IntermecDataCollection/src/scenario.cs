@@ -750,14 +750,14 @@ namespace Intermec.DataCollection
             }
             set
             {
-                // Sets quality of JPEG image and based on filename extension Filename(100).JPG
-                SetScenarioImageQuality(Index, value);
                 if (value != _QualitySetting)
                 {
                     TestValues(value, 0, 100, "QualitySetting");
                     _QualitySetting = value;
                     DirtyQualitySetting = true;
                 }
+                // Sets quality of JPEG image and based on filename extension Filename(100).JPG
+                SetScenarioImageQuality(Index, value);
                 
             }
         }

@@ -4,17 +4,16 @@
      that type when there is one); without a picture a signature capture fails;
    - trigger: present when the scan trigger is pulled; arming signature capture on the trigger
      takes it away and starts the capture;
-   - sigcap2.txt: what the scenario-capture thread sees once started, lines
-     "capture <scenario 0-3> <label data>" and "direction <bits>".
-   One window at a time reads pictures, and one captures signatures (a second gets -15).
+   - sigcap2.txt: what the scenario-capture thread sees, lines "capture <scenario 0-3> <label
+     data>" and "direction <bits>": while it runs, each pull of the trigger takes one line.
+   One window at a time reads pictures, and one captures signatures (a second gets -15). The
+   video and scenario-capture threads end when no window reads pictures or captures.
    Settings are kept in imager.txt (Version gives the library's version, 3.30 when absent), the
    scenarios' parameters in scenarios.txt as "<scenario>/<field id>=value". */
 #include "standin.h"
-#include <pthread.h>
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
-#include <unistd.h>
 
 #define SETTINGS "imager.txt"
 #define SCENARIOS "scenarios.txt"
@@ -28,7 +27,7 @@
 int PostMessage(intptr_t hwnd, int msg, intptr_t wparam, intptr_t lparam);
 
 static intptr_t video_window, sigcap_window, sigcap2_window;
-static volatile int video_running, frame_acknowledged = 1, video_thread_started;
+static volatile int video_running, frame_acknowledged = 1;
 static char generated[4][512];
 static unsigned char labels[4][2048];
 static int label_length[4];
@@ -54,22 +53,21 @@ static int write_picture(const char *name, int type)
 }
 
 /* While the video runs, a frame is posted each time the one before it has been taken. */
-static void *video(void *unused)
+static int video(void)
 {
-    for (;;) {
-        if (video_running && frame_acknowledged && video_window) {
-            size_t len;
-            char *data = picture(0, &len);
-            if (data) {
-                frame_acknowledged = 0;
-                PostMessage(video_window, WM_PICTURE, 1, (intptr_t)len);
-                free(data);
-            }
+    if (!video_window) return 0;
+    if (video_running && frame_acknowledged) {
+        size_t len;
+        char *data = picture(0, &len);
+        if (data) {
+            frame_acknowledged = 0;
+            PostMessage(video_window, WM_PICTURE, 1, (intptr_t)len);
+            free(data);
         }
-        usleep(50000);
     }
-    return NULL;
+    return 1;
 }
+static sd_worker video_thread = { video, 50, "imager-video" };
 
 int ITCIMAGER_Open(void) { return 0; }
 int ITCIMAGER_Close(void) { video_running = 0; return 0; }
@@ -86,13 +84,7 @@ int ITCIMAGER_WinAsyncRead(intptr_t hwnd, int size, int sigcap)
     intptr_t owner = sigcap ? sigcap_window : video_window;
     if (owner && owner != hwnd) return -15;
     if (sigcap) sigcap_window = hwnd;
-    else { video_window = hwnd; sd_seti(SETTINGS, "Resolution", size); }
-    if (!video_thread_started) {
-        pthread_t thread;
-        video_thread_started = 1;
-        pthread_create(&thread, NULL, video, NULL);
-        pthread_detach(thread);
-    }
+    else { video_window = hwnd; sd_seti(SETTINGS, "Resolution", size); sd_worker_start(&video_thread); }
     return 0;
 }
 
@@ -174,12 +166,8 @@ void KickOffSigCapEvent(const char *file, int type, int aspect, int width, int h
 /* Exported under another name than the RFID library's SetUseScanTrigger; the dllmap maps it. */
 void ITCImager_SetUseScanTrigger(intptr_t hwnd, int on)
 {
-    char path[1024];
     sd_seti(SETTINGS, "UseScanTrigger", on);
-    if (on && sd_path("trigger", path, sizeof path) && access(path, F_OK) == 0) {
-        unlink(path);
-        PostMessage(hwnd, WM_CAPTURE_ON_TRIGGER, 0, 0);
-    }
+    if (on && sd_take("trigger")) PostMessage(hwnd, WM_CAPTURE_ON_TRIGGER, 0, 0);
 }
 
 void ITCIMAGER_CancelSigCap(void) { sd_seti(SETTINGS, "UseScanTrigger", 0); sd_seti(SETTINGS, "Cancelled", sd_geti(SETTINGS, "Cancelled", 0) + 1); }
@@ -245,13 +233,14 @@ void SetScenarioDateTimePos(int s, int pos) { set_scenario_int(s, "DateTimePos",
 void SetScenarioCaptionPos(int s, int pos) { set_scenario_int(s, "CaptionPos", pos); }
 void SetScenarioImageQuality(int s, int quality) { set_scenario_int(s, "ImageQuality", quality); }
 
-/* The scenario-capture thread: captures what sigcap2.txt holds into each scenario's file
-   (name, then .jpg or .bmp by its file type) and posts the notices. */
-int StartSigCap2Thread(intptr_t hwnd)
+/* The scenario-capture thread: each pull of the trigger takes a line of sigcap2.txt; a capture
+   is written to its scenario's file as set then (name, then .jpg or .bmp by its file type). */
+static int sigcap2(void)
 {
-    sigcap2_window = hwnd;
-    char *text = sd_read("sigcap2.txt", NULL);
-    for (char *line = strtok(text, "\r\n"); line; line = strtok(NULL, "\r\n")) {
+    char line[2600];
+    intptr_t hwnd = sigcap2_window;
+    if (!hwnd) return 0;
+    if (sd_take("trigger") && sd_take_line("sigcap2.txt", line, sizeof line)) {
         int s, bits, used = 0;
         if (sscanf(line, "capture %d %n", &s, &used) == 1 && used && s >= 0 && s < 4) {
             char k[64], name[480] = "\\SigCap";
@@ -261,13 +250,20 @@ int StartSigCap2Thread(intptr_t hwnd)
             int type = sd_geti(SCENARIOS, k, 1);
             snprintf(generated[s], sizeof generated[s], "%s.%s", name, type == 0 ? "bmp" : "jpg");
             write_picture(generated[s], type == 0 ? 0 : 1);
-            label_length[s] = (int)strlen(line + used);
+            label_length[s] = (int)strlen(line + used) < 2048 ? (int)strlen(line + used) : 2048;
             memcpy(labels[s], line + used, label_length[s]);
             PostMessage(hwnd, WM_SIGCAP2_CAPTURE, 0, s);
         } else if (sscanf(line, "direction %d", &bits) == 1)
             PostMessage(hwnd, WM_SIGCAP2_DIRECTION, 0, bits);
     }
-    free(text);
+    return 1;
+}
+static sd_worker sigcap2_thread = { sigcap2, 50, "imager-sigcap2" };
+
+int StartSigCap2Thread(intptr_t hwnd)
+{
+    sigcap2_window = hwnd;
+    sd_worker_start(&sigcap2_thread);
     return 0;
 }
 

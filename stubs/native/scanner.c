@@ -1,14 +1,18 @@
 /* Stand-in for the barcode scanner library ITCScan.DLL / itcscan.DLL. Input in STANDIN_DIR:
    - barcodes.txt: the barcodes the scanner will see, a line each: "symbology datatype data";
      a read takes the first line away;
-   - scannerdevices.txt: the scanners attached, "portID|friendly name|device type|port name" a
-     line each, announced as added when a reader opens with a window (handles 100, 101, ...).
+   - scannerdevices.txt: the scanners attached, "portID|friendly name|device type|port name"
+     and, optionally, "|port state" (1 disabled, 2 enabled, the default, 3 inoperative,
+     4 disconnected) a line each, announced as added when a reader opens with a window (handles
+     100, 101, ...); while it is open, a line that goes away is announced as removed, one that
+     comes as added, and a new port state as a port-state change.
    After ITCSCAN_WinAsyncRead, while the trigger is on, each barcode is posted as WM_SCANNERDATA
    once the one before it has been fetched; disabling the scanner then discards the barcodes it
    has not delivered and posts WM_SCANNERCANCELED. Settings are kept in scanner.txt (a key a
    setting, prefixed "<device>." after SetActionOnNextDevice), the symbology configuration in
    symbology.txt as "port/Item=value". */
 #include "standin.h"
+#include <pthread.h>
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
@@ -23,7 +27,8 @@
 
 int PostMessage(intptr_t hwnd, int msg, intptr_t wparam, intptr_t lparam);
 
-typedef struct { int group, state, device, port; char friendly[64], type[64], name[64]; } notice;
+typedef struct { int handle, port, state; char friendly[64], type[64], name[64]; } device;
+typedef struct { int group; device d; } notice;
 
 static struct reader {
     int used, async, trigger, next_device;
@@ -32,33 +37,101 @@ static struct reader {
     int pending, length, symbology, datatype;   /* the barcode posted and not yet fetched */
     unsigned char data[4096];
     int discarded_messages, discarded_bytes;
-    notice notices[16];
-    int notice_count;
+    device devices[16];                          /* the devices announced and not removed */
+    int device_count, next_handle;
+    notice notices[32];                          /* posted and not yet fetched */
+    int notice_first, notice_count;
 } readers[8];
+static pthread_mutex_t lock = PTHREAD_MUTEX_INITIALIZER;   /* the devices and notices */
 
 static struct reader *reader_of(intptr_t h) { return h >= 1 && h <= 8 && readers[h - 1].used ? &readers[h - 1] : NULL; }
+
+/* The reader that posts to a window. */
+static struct reader *reader_of_window(intptr_t hwnd)
+{
+    for (int i = 0; hwnd && i < 8; i++)
+        if (readers[i].used && readers[i].hwnd == hwnd) return &readers[i];
+    return NULL;
+}
 
 /* Takes the first barcode of barcodes.txt. */
 static int next_barcode(int *symbology, int *datatype, unsigned char *data, int max)
 {
-    size_t len;
-    char *text = sd_read("barcodes.txt", &len);
-    if (!text || !*text) { free(text); return -1; }
-    size_t line = strcspn(text, "\n");
+    char line[4200];
     int used = 0, n = -1;
-    text[line] = 0;
-    if (sscanf(text, "%d %d %n", symbology, datatype, &used) >= 2) {
-        n = (int)strlen(text + used);
-        if (n && text[used + n - 1] == '\r') n--;
-        memcpy(data, text + used, n < max ? n : max);
+    if (!sd_take_line("barcodes.txt", line, sizeof line)) return -1;
+    if (sscanf(line, "%d %d %n", symbology, datatype, &used) >= 2) {
+        n = (int)strlen(line + used);
+        memcpy(data, line + used, n < max ? n : max);
     }
-    size_t rest = line < len ? line + 1 : len;
-    sd_write("barcodes.txt", text + rest, len - rest);
-    free(text);
     return n;
 }
 
-static int device_of(struct reader *r) { return r->notice_count ? r->notices[0].device : 0; }
+static int device_of(struct reader *r)
+{
+    pthread_mutex_lock(&lock);
+    int handle = r->device_count ? r->devices[0].handle : 0;
+    pthread_mutex_unlock(&lock);
+    return handle;
+}
+
+static void announce(struct reader *r, int group, const device *d)
+{
+    if (r->notice_count == 32) return;
+    notice *n = &r->notices[r->notice_count++];
+    n->group = group;
+    n->d = *d;
+    PostMessage(r->hwnd, WM_SCANNERNOTIFY, group | d->state << 16, 0);
+}
+
+/* Announces what changed in scannerdevices.txt since the reader last looked. */
+static void sync_devices(struct reader *r)
+{
+    device seen[16];
+    int count = 0;
+    char *text = sd_read("scannerdevices.txt", NULL);
+    for (char *line = text; line && *line && count < 16; ) {
+        size_t len = strcspn(line, "\n");
+        device *d = &seen[count];
+        d->state = 2;
+        if (sscanf(line, "%d|%63[^|]|%63[^|]|%63[^|\n\r]|%d", &d->port, d->friendly, d->type, d->name, &d->state) >= 4) count++;
+        line += len + (line[len] ? 1 : 0);
+    }
+    free(text);
+    pthread_mutex_lock(&lock);
+    for (int i = 0; i < r->device_count; ) {
+        int k = 0;
+        while (k < count && seen[k].port != r->devices[i].port) k++;
+        if (k == count) {
+            r->devices[i].state = 4;
+            announce(r, 2, &r->devices[i]);
+            memmove(&r->devices[i], &r->devices[i + 1], (--r->device_count - i) * sizeof(device));
+        } else i++;
+    }
+    for (int k = 0; k < count; k++) {
+        int i = 0;
+        while (i < r->device_count && r->devices[i].port != seen[k].port) i++;
+        if (i == r->device_count && i < 16) {
+            seen[k].handle = 100 + r->next_handle++;
+            r->devices[r->device_count++] = seen[k];
+            announce(r, 1, &seen[k]);
+        } else if (i < r->device_count && r->devices[i].state != seen[k].state) {
+            r->devices[i].state = seen[k].state;
+            announce(r, 3, &r->devices[i]);
+        }
+    }
+    pthread_mutex_unlock(&lock);
+}
+
+/* While a reader with a window is open, its devices are watched. */
+static int watch_devices(void)
+{
+    int watching = 0;
+    for (int i = 0; i < 8; i++)
+        if (readers[i].used && readers[i].hwnd) { watching = 1; sync_devices(&readers[i]); }
+    return watching;
+}
+static sd_worker device_watch = { watch_devices, 100, "scanner-devices" };
 
 /* Posts the next barcode while reading is on and nothing is waiting to be fetched. */
 static void post_next(struct reader *r, int h)
@@ -99,22 +172,7 @@ static int open_reader(int *h, const char *name, intptr_t hwnd)
             r->used = 1;
             r->hwnd = hwnd;
             *h = i + 1;
-            char *text = sd_read("scannerdevices.txt", NULL);
-            for (char *line = text; line && *line && r->notice_count < 16; ) {
-                size_t len = strcspn(line, "\n");
-                notice *n = &r->notices[r->notice_count];
-                char format[64];
-                snprintf(format, sizeof format, "%%d|%%63[^|]|%%63[^|]|%%63[^|\n\r]");
-                if (sscanf(line, format, &n->port, n->friendly, n->type, n->name) == 4) {
-                    n->group = 1;
-                    n->state = 2;
-                    n->device = 100 + r->notice_count++;
-                }
-                line += len + (line[len] ? 1 : 0);
-            }
-            free(text);
-            for (int k = 0; hwnd && k < r->notice_count; k++)
-                PostMessage(hwnd, WM_SCANNERNOTIFY, 1 | 2 << 16, 0);
+            if (hwnd) { sync_devices(r); sd_worker_start(&device_watch); }
             return 0;
         }
     return (int)0xC1040036;
@@ -127,7 +185,9 @@ int ITCSCAN_Close(int h)
 {
     struct reader *r = reader_of(h);
     if (!r) return E_NAME;
+    pthread_mutex_lock(&lock);
     r->used = 0;
+    pthread_mutex_unlock(&lock);
     return 0;
 }
 
@@ -235,17 +295,17 @@ int ITCSCAN_SetActionOnNextDevice(int h, int device)
     return 0;
 }
 
-/* The barcode posted last; fetching it lets the next one be posted. */
-void GetScannedDataValues2(intptr_t h, int *bytes, int *symbology, int *datatype, unsigned char *buffer, int *device)
+/* The barcode posted last to the window; fetching it lets the next one be posted. */
+void GetScannedDataValues2(intptr_t hwnd, int *bytes, int *symbology, int *datatype, unsigned char *buffer, int *device)
 {
-    struct reader *r = reader_of(h);
+    struct reader *r = reader_of_window(hwnd);
     *bytes = 0; *symbology = 0; *datatype = 0; *device = 0;
     if (!r || !r->pending) return;
     int n = (unsigned)r->length > r->size ? (int)r->size : r->length;
     memcpy(buffer, r->data, n);
     *bytes = n; *symbology = r->symbology; *datatype = r->datatype; *device = device_of(r);
     r->pending = 0;
-    post_next(r, (int)h);
+    post_next(r, (int)(r - readers) + 1);
 }
 
 void GetCanceledDataValues(int h, int *bytes, int *messages)
@@ -255,16 +315,20 @@ void GetCanceledDataValues(int h, int *bytes, int *messages)
     *messages = r ? r->discarded_messages : 0;
 }
 
+/* The oldest notice posted and not yet fetched. */
 void GetNotificationValues(intptr_t h, int *group, int *state, int *device, int *port, char *friendly, char *type, char *name)
 {
-    static int next[8];
+    pthread_mutex_lock(&lock);
     struct reader *r = reader_of(h);
     *group = 0; *state = 0; *device = 0; *port = 0;
     friendly[0] = type[0] = name[0] = 0;
-    if (!r || next[h - 1] >= r->notice_count) { if (r) next[h - 1] = 0; return; }
-    notice *n = &r->notices[next[h - 1]++];
-    *group = n->group; *state = n->state; *device = n->device; *port = n->port;
-    strcpy(friendly, n->friendly); strcpy(type, n->type); strcpy(name, n->name);
+    if (r && r->notice_first < r->notice_count) {
+        notice *n = &r->notices[r->notice_first++];
+        *group = n->group; *state = n->d.state; *device = n->d.handle; *port = n->d.port;
+        strcpy(friendly, n->d.friendly); strcpy(type, n->d.type); strcpy(name, n->d.name);
+        if (r->notice_first == r->notice_count) r->notice_first = r->notice_count = 0;
+    }
+    pthread_mutex_unlock(&lock);
 }
 
 /* itcscan.DLL: the symbology configuration, UTF-16. */

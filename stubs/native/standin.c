@@ -1,8 +1,12 @@
-/* Shared helpers of the native stand-ins: files in STANDIN_DIR, CE paths, UTF-16 strings. */
+/* Shared helpers of the native stand-ins: files in STANDIN_DIR, their own threads, CE paths,
+   UTF-16 strings. */
+#define _GNU_SOURCE
 #include "standin.h"
+#include <pthread.h>
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
+#include <unistd.h>
 
 int sd_path(const char *name, char *out, size_t n)
 {
@@ -120,6 +124,58 @@ int sd_append(const char *name, const char *text)
     fputs(text, f);
     fclose(f);
     return 1;
+}
+
+int sd_take_line(const char *name, char *out, size_t n)
+{
+    size_t len;
+    char *text = sd_read(name, &len);
+    if (!text || !*text) { free(text); return 0; }
+    size_t line = strcspn(text, "\n"), keep = line < n ? line : n - 1;
+    memcpy(out, text, keep);
+    out[keep] = 0;
+    if (keep && out[keep - 1] == '\r') out[keep - 1] = 0;
+    size_t rest = line < len ? line + 1 : len;
+    sd_write(name, text + rest, len - rest);
+    free(text);
+    return 1;
+}
+
+int sd_take(const char *name)
+{
+    char path[1024];
+    return sd_path(name, path, sizeof path) && unlink(path) == 0;
+}
+
+static pthread_mutex_t workers = PTHREAD_MUTEX_INITIALIZER;
+
+static void *worker_main(void *arg)
+{
+    sd_worker *w = arg;
+    for (;;) {
+        int more = w->step();
+        pthread_mutex_lock(&workers);
+        /* A start while this round decided to stop makes another round. */
+        if (!more && !w->again) { w->running = 0; pthread_mutex_unlock(&workers); return NULL; }
+        w->again = 0;
+        pthread_mutex_unlock(&workers);
+        usleep(w->interval_ms * 1000);
+    }
+}
+
+void sd_worker_start(sd_worker *w)
+{
+    pthread_mutex_lock(&workers);
+    if (w->running) w->again = 1;
+    else {
+        pthread_t thread;
+        w->running = 1;
+        w->again = 0;
+        pthread_create(&thread, NULL, worker_main, w);
+        pthread_setname_np(thread, w->name);
+        pthread_detach(thread);
+    }
+    pthread_mutex_unlock(&workers);
 }
 
 void sd_unixpath(const char *in, char *out, size_t n)

@@ -19,6 +19,14 @@ int sd_set(const char *name, const char *key, const char *value);
 int sd_seti(const char *name, const char *key, int value);
 /* Adds text at the end of the file. */
 int sd_append(const char *name, const char *text);
+/* Takes the first line of a file away into out (without its end): 1, or 0 when there is none. */
+int sd_take_line(const char *name, char *out, size_t n);
+/* Takes a file away: 1 when it was there (a pulled trigger, say). */
+int sd_take(const char *name);
+/* A stand-in's own thread, named name: step runs every interval_ms for as long as it returns
+   nonzero; then the thread ends, so that a program can end, and sd_worker_start starts it anew. */
+typedef struct { int (*step)(void); int interval_ms; const char *name; int running, again; } sd_worker;
+void sd_worker_start(sd_worker *w);
 /* A Windows CE path with backslashes as a path on this machine. */
 void sd_unixpath(const char *in, char *out, size_t n);
 /* UTF-16 (as the managed code hands it) to and from UTF-8; n counts the target's units. */
