@@ -23,9 +23,13 @@ namespace Tests
             Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
         }
 
+        /// <summary>Writes a file whole at once (by a rename): a stand-in's thread may read it any time.</summary>
         public StandIn Write(string name, string text)
         {
-            File.WriteAllText(Path.Combine(Dir, name), text);
+            string path = Path.Combine(Dir, name);
+            File.WriteAllText(path + ".new", text);
+            if (File.Exists(path)) File.Replace(path + ".new", path, null);
+            else File.Move(path + ".new", path);
             return this;
         }
 

@@ -168,9 +168,11 @@ static int open_reader(int *h, const char *name, intptr_t hwnd)
     for (int i = 0; i < 8; i++)
         if (!readers[i].used) {
             struct reader *r = &readers[i];
+            pthread_mutex_lock(&lock);
             memset(r, 0, sizeof *r);
             r->used = 1;
             r->hwnd = hwnd;
+            pthread_mutex_unlock(&lock);
             *h = i + 1;
             if (hwnd) { sync_devices(r); sd_worker_start(&device_watch); }
             return 0;
