@@ -98,6 +98,15 @@ static xmlDocPtr in_range(void)
     return xmlReadFile(path, NULL, XML_PARSE_NOBLANKS | XML_PARSE_NOERROR | XML_PARSE_NOWARNING);
 }
 
+/* Whether a catalogue device is in range. */
+static int reachable(xmlNodePtr d)
+{
+    xmlDocPtr range = in_range();
+    int reached = seen_in(range, d) != NULL;
+    if (range) xmlFreeDoc(range);
+    return reached;
+}
+
 static int copy_name(xmlNodePtr n, char *buf, unsigned cch)
 {
     if (!n) return ERROR_NO_MORE_ITEMS;
@@ -229,10 +238,7 @@ int ITC_TestDevice(const char *type, const char *subtype, const char *name)
     if (!catalogue) return ERROR_NOT_READY;
     xmlNodePtr d = device_in(subtype_of(catalogue, type, subtype), name);
     if (!d) return ERROR_NOT_FOUND;
-    xmlDocPtr range = in_range();
-    int reached = seen_in(range, d) != NULL;
-    if (range) xmlFreeDoc(range);
-    return reached ? OK : ERROR_NETWORK_UNREACHABLE;
+    return reachable(d) ? OK : ERROR_NETWORK_UNREACHABLE;
 }
 
 /* Marks one device of a subtype with the attribute and clears it on the others. */
@@ -345,10 +351,7 @@ int ITC_BondWithDevice(const char *name)
     if (!catalogue) return ERROR_NOT_READY;
     xmlNodePtr d = find_device(catalogue, name);
     if (!d) return ERROR_NOT_FOUND;
-    xmlDocPtr range = in_range();
-    int reached = seen_in(range, d) != NULL;
-    if (range) xmlFreeDoc(range);
-    if (!reached) return ERROR_NETWORK_UNREACHABLE;
+    if (!reachable(d)) return ERROR_NETWORK_UNREACHABLE;
     xmlSetProp(d, BAD_CAST "Bonded", BAD_CAST "1");
     return OK;
 }

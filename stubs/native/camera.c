@@ -219,17 +219,19 @@ void RequestSnapshot(int preset, int format, const char *dir, const char *file, 
 {
     char path[260];
     int status = 0;
+    unsigned number = 0;
     pthread_mutex_lock(&lock);
     if (!streaming || !current.bgr) status = -25;
     else if (!directory_exists(dir)) status = -31;
     else {
         int counter = sd_geti(SETTINGS, "SnapshotCounter", 0) + 1;
         sd_seti(SETTINGS, "SnapshotCounter", counter);
-        file_name(dir, file, padding, type, counter, wall_ms(), snapshot_names[++snapshots % 16], path);
+        number = ++snapshots;
+        file_name(dir, file, padding, type, counter, wall_ms(), snapshot_names[number % 16], path);
         if (!write_image(path, &current, type, quality)) status = -32;
     }
     pthread_mutex_unlock(&lock);
-    PostMessage(window, WM_SNAPOK, status ? 0 : snapshots, status);
+    PostMessage(window, WM_SNAPOK, status ? 0 : number, status);
 }
 
 void GetSnapshotValues(char *name) { strcpy(name, snapshot_names[standin_delivering() % 16]); }

@@ -2,8 +2,8 @@
    printer driver's LinePrtDll.dll (NPCP). A port "COM1:" is the file COM1 in STANDIN_DIR, which
    must exist; "LPT9:" exists once the NPCP driver is registered on such a port, and what is
    written to it lands in the file LPT9, unless the pending Error says that the frame was not
-   acknowledged (bit 0x1000). Serial settings belong to the open handle. Other names are files (backslashes as slashes). The printer's state is
-   printer.txt in STANDIN_DIR, each key reported once: Error (the next NPCP error code), Status (the
+   acknowledged (bit 0x1000). Serial settings belong to the open handle. Other names are files
+   (backslashes as slashes). The printer's state is printer.txt in STANDIN_DIR, each key reported once: Error (the next NPCP error code), Status (the
    buffer state nibble, 0 = empty) and DevErrors (device error bits). */
 #include "standin.h"
 #include <errno.h>
@@ -26,6 +26,8 @@ static int lpt_registered, lpt_handle = -1;
 static unsigned char comm_state[MAX_HANDLES][28], comm_timeouts[MAX_HANDLES][20];
 
 static int fail(int error) { errno = error; return 0; }
+/* A port (COM1) is the file of that name in STANDIN_DIR, which must exist. */
+static int port_file(const char *port, char *path, size_t n) { return sd_path(port, path, n) && access(path, F_OK) == 0; }
 static int valid(int h) { return h >= 0 && h < MAX_HANDLES && fcntl(h, F_GETFD) != -1; }
 
 int CreateFile(const uint16_t *name, unsigned desired, int share, int security, int disposition, int flags, int templ)
@@ -37,7 +39,7 @@ int CreateFile(const uint16_t *name, unsigned desired, int share, int security, 
     if (len && device[len - 1] == ':') {
         device[len - 1] = 0;
         int lpt9 = strcmp(device, "LPT9") == 0;
-        if ((lpt9 && !lpt_registered) || !sd_path(device, path, sizeof path) || (!lpt9 && access(path, F_OK) != 0)) {
+        if (lpt9 ? !lpt_registered || !sd_path(device, path, sizeof path) : !port_file(device, path, sizeof path)) {
             errno = ERROR_FILE_NOT_FOUND;
             return -1;
         }
@@ -116,7 +118,7 @@ int RegisterDevice_Interop(const char *type, int index, const char *module, cons
     sd_unixpath(module, path, sizeof path);
     snprintf(port, sizeof port, "%.*s", (int)strcspn(info, ":"), info);
     if (strcmp(type, "LPT") != 0 || index != 9 || access(path, F_OK) != 0 || strncmp(port, "COM", 3) != 0 ||
-        !sd_path(port, port_path, sizeof port_path) || access(port_path, F_OK) != 0) { errno = ERROR_FILE_NOT_FOUND; return 0; }
+        !port_file(port, port_path, sizeof port_path)) { errno = ERROR_FILE_NOT_FOUND; return 0; }
     lpt_registered = 1;
     return 9;
 }
