@@ -12,8 +12,8 @@ internal class SupportClassAdv
     public static string ToString(System.SByte[] sbyteArray)
     {
         byte[] tempByteArray = new byte[sbyteArray.Length];
-        // Decodes the raw bytes as UTF-7.
-        System.Text.Encoding myBaseEncoding = new System.Text.UTF7Encoding();
+        // Decodes the raw bytes as UTF-8.
+        System.Text.Encoding myBaseEncoding = new System.Text.UTF8Encoding();
         // BlockCopy copies the bit patterns, so sbyte -1 becomes byte 255.
         Buffer.BlockCopy(sbyteArray, 0, tempByteArray, 0, sbyteArray.Length);
         return myBaseEncoding.GetString(tempByteArray, 0, tempByteArray.Length);
