@@ -92,6 +92,8 @@ namespace Tests
                 utility.TestDevice("Printer", "Serial", "PR7");
                 var unreachable = Assert.Throws<DeviceUtilityException>(() => utility.TestDevice("Printer", "Serial", "PR2"));
                 Assert.Equal(1231, unreachable.ErrorCode);
+                // A caller that catches it as an Exception sees the native code too.
+                Assert.Equal("DeviceUtilityNativeErrorCode 1231", ((System.Exception)unreachable).Message);
                 utility.RemoveDevice("Printer", "Serial", "PR7");
                 var gone = Assert.Throws<DeviceUtilityException>(() => utility.CheckDevice("PR7"));
                 Assert.Equal(DeviceUtilityException.MethodName.CheckDevice, gone.Method);

@@ -1404,6 +1404,7 @@ namespace Intermec.Communication.Bluetooth
         /// </param>
         /// 
         public DeviceUtilityException(int errorCode, Exception innerException, MethodName method)
+            : base(errorCode == 0 ? "DeviceUtilityException" : "DeviceUtilityNativeErrorCode " + errorCode.ToString(), innerException)
         {
             // A code of 0 here means the failure came only from a captured managed exception, so
             // no native code is included in the message.
@@ -1419,8 +1420,8 @@ namespace Intermec.Communication.Bluetooth
             }
             this.ErrorCode = errorCode;
             this.Method = method;
-            // The fields are filled in directly rather than passed to a base Exception
-            // constructor. Callers should read these public fields to get the code, method and
+            // The message and wrapped exception are also passed to the base Exception
+            // constructor. Callers may read these public fields to get the code, method and
             // wrapped exception.
             this.InnerException = innerException;
         }
