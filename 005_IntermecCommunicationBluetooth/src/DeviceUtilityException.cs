@@ -41,6 +41,7 @@ namespace Intermec.Communication.Bluetooth
 		 public Exception InnerException;
 		 public String Message;
 		 public DeviceUtilityException(int errorCode, Exception innerException, MethodName method)
+			 : base(errorCode == 0 ? "DeviceUtilityException" : "DeviceUtilityNativeErrorCode " + errorCode.ToString(), innerException)
 		 {
 			 // An error code of 0 means the failure came from a managed exception and not from a
 			 // native error, so no code is put in the message.
