@@ -398,8 +398,9 @@ namespace Intermec.DataCollection.RFID
 				iEndingSeparatorPos = findFieldEndPos( aSchemaBuf, iStartIndex, iEndIndex, BRI_FIELD_SCHEMA_SEPARATOR );
 				if ( iEndingSeparatorPos >= 0 )	// there are more fields
 				{
-					// Leading spaces are skipped; if the field is all spaces the start becomes -1.
+					// Leading spaces are skipped; a field that is all spaces is taken as empty.
 					iStartIndex = searchChars( aSchemaBuf, iStartIndex, iEndingSeparatorPos, BRIConstants.SPACE_CHAR, false );
+					if ( iStartIndex == -1 ) iStartIndex = iEndingSeparatorPos + 1;
 					// if there is an open parentheses '(' ahead of this position without a matching parentheses, we need to skip past
 					// the ",". We assume that the next "," we find is the one we want, but this could be wrong.
 					if ( searchChars( aSchemaBuf, iStartIndex, iEndingSeparatorPos, BEGIN_PARENTHESIS, true ) != -1 )
@@ -445,7 +446,7 @@ namespace Intermec.DataCollection.RFID
 			
 			// A list with unclosed parentheses yields fewer fields than commas and is copied into
 			// a shorter array.
-			if (iFieldCount == iCount) return vRetVal;
+			if (vRetVal.Length == iCount) return vRetVal;
 			vTemp = new String[iCount];
 			for (int i=0; i<iCount; i++)
 				vTemp[i] = vRetVal[i];
