@@ -195,6 +195,10 @@ namespace Tests
                 Assert.True(reader.Read("ANT=2", "COUNT"));
                 Assert.Equal(1, reader.TagCount);
                 Assert.Equal("6", reader.Tags[0].TagFields.GetField(0).DataString);
+                // A 4-byte value keeps its unsigned value.
+                File.AppendAllText(Path.Combine(bri.S.Dir, "britags.txt"), "H4444 ANT=3 COUNT=H89ABCDEF TAGTYPE=EPCC1G2\n");
+                Assert.True(reader.Read("ANT=3", "COUNT"));
+                Assert.Equal(0x89ABCDEFL, reader.Tags[0].TagFields.GetField(0).DataInt);
                 reader.Dispose();
             }
         }

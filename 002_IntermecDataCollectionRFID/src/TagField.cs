@@ -87,11 +87,11 @@ namespace Intermec.DataCollection.RFID
                 // empty string throws FormatException.
                 if (data.StartsWith("H"))
                 {
-                    return System.Convert.ToInt32(data.Substring(1), 16);
+                    return System.Convert.ToUInt32(data.Substring(1), 16);
                 }
                 else
                 {
-                    return System.Convert.ToInt32(data);
+                    return System.Convert.ToInt64(data);
                 }
             }
 

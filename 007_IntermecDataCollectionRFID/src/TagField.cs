@@ -120,16 +120,15 @@ namespace Intermec.DataCollection.RFID
 				// gives 255.
 				if (sValue.StartsWith("H"))
 				{
-					// Although the property is declared long, both branches parse as Int32, so
-					// values above Int32.MaxValue throw here; DataLong parses the same text as
-					// 64-bit.
-					return Convert.ToInt32(sValue.Substring(1), 16);
+					// Hex text is parsed as an unsigned 32-bit value, so 4-byte passwords keep
+					// their unsigned value; DataLong parses the same text as 64-bit.
+					return Convert.ToUInt32(sValue.Substring(1), 16);
 				}
             	else
             	{
                 			// Any text that is not 'H'-prefixed is read as decimal, so text with
-                			// no digits throws from Int32.Parse.
-                			return Int32.Parse(sValue);			
+                			// no digits throws from long.Parse.
+                			return long.Parse(sValue);			
             	}
 			}
 		}
