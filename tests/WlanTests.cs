@@ -104,6 +104,10 @@ namespace Tests
                 Assert.Equal("Dock2", value.Substring(0, (int)chars));
                 WLAN80211pm.GetField(WLAN80211pm.FieldNames.ACTIVE_PROFILE, "", 64, value, out chars);
                 Assert.Equal("Dock", value.Substring(0, (int)chars));
+                // A passphrase and a profile name holding XML's special characters are sent as text.
+                Assert.Equal(0, WLAN80211pm.SetField(WLAN80211pm.FieldNames.PRESHARED_KEY, "R&D \"5\"", "a<b&c>'d"));
+                WLAN80211pm.GetField(WLAN80211pm.FieldNames.PRESHARED_KEY, "R&D \"5\"", 64, value, out chars);
+                Assert.Equal("a<b&c>'d", value.Substring(0, (int)chars));
             }
         }
     }

@@ -251,6 +251,11 @@ namespace Intermec.Communication.WLAN
 
             string strSetData;
 
+            // The value and the profile name are XML-escaped, so characters such as < or & in
+            // them are sent as text.
+            szValue = EscapeXml(szValue);
+            ProfileName = EscapeXml(ProfileName);
+
             // prepare XML configuration setting string
             if (FieldName == FieldNames.ZERO_CONFIG)
             {
@@ -288,8 +293,6 @@ namespace Intermec.Communication.WLAN
                     // Every other field name is written inside the Profile group whose Instance is
                     // ProfileName.
                     strSetData = strSetData + "<Group Name=\"Profile\" Instance=\"" + ProfileName + "\">";
-                    // szValue and the names are inserted as they are, with no XML escaping, so
-                    // values holding characters such as < or & change the document that is sent.
                     strSetData = strSetData + "<Field Name=\"" + FieldName + "\">" + szValue + "</Field>";
                     strSetData += "</Group>";
                 }
@@ -320,6 +323,13 @@ namespace Intermec.Communication.WLAN
             }
 
             return retval;
+        }
+
+        private static string EscapeXml(string s)
+        {
+            if (s == null) return s;
+            return s.Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;")
+                    .Replace("\"", "&quot;").Replace("'", "&apos;");
         }
 
         #endregion

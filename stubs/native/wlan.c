@@ -6,6 +6,8 @@
    - profiles.txt: "Profile/Field=Value" lines for profile fields, "Field=Value" for the global
      ones; ITCSSSetW writes the fields of the XML it gets into it. */
 #include "standin.h"
+#include <libxml/parser.h>
+#include <libxml/tree.h>
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
@@ -128,46 +130,43 @@ int GetField(const uint16_t *field, const uint16_t *profile, unsigned max, uint1
     return 0;
 }
 
-/* Text of attr="..." at or after p, up to the end of the tag. */
-static int xml_attr(const char *p, const char *end, const char *attr, char *out, size_t n)
+/* Applies the <Field Name="F">value</Field> elements under node: inside a group with an Instance
+   as "Instance/F", else as "F". Gives the count applied, or -1 when one can't be. */
+static int apply_fields(xmlNode *node, const char *instance)
 {
-    char pattern[64];
-    snprintf(pattern, sizeof pattern, "%s=\"", attr);
-    const char *a = strstr(p, pattern);
-    if (!a || a > end) return 0;
-    a += strlen(pattern);
-    const char *q = strchr(a, '"');
-    if (!q) return 0;
-    snprintf(out, n, "%.*s", (int)(q - a), a);
-    return 1;
+    int applied = 0;
+    for (xmlNode *n = node; n; n = n->next) {
+        if (n->type != XML_ELEMENT_NODE) continue;
+        int done;
+        if (xmlStrcmp(n->name, BAD_CAST "Field") == 0) {
+            xmlChar *name = xmlGetProp(n, BAD_CAST "Name"), *value = xmlNodeGetContent(n);
+            char key[600];
+            snprintf(key, sizeof key, "%s%s%s", instance, *instance ? "/" : "", name ? (char *)name : "");
+            done = name && sd_set(PROFILES, key, value ? (char *)value : "") ? 1 : -1;
+            xmlFree(name);
+            xmlFree(value);
+        } else if (xmlStrcmp(n->name, BAD_CAST "Group") == 0) {
+            xmlChar *group = xmlGetProp(n, BAD_CAST "Instance");
+            done = apply_fields(n->children, group ? (char *)group : "");
+            xmlFree(group);
+        } else
+            done = apply_fields(n->children, instance);
+        if (done < 0) return -1;
+        applied += done;
+    }
+    return applied;
 }
 
-/* Applies each <Field Name="F">value</Field> of the setting: inside a Profile group as
-   "Instance/F", else as "F". */
+/* Applies the fields of the setting, an XML document; one that is not well-formed is refused. */
 unsigned ITCSSSetW(const uint16_t *data, uint16_t *returned, int *size, int timeout)
 {
     static char xml[16384];
     u16_to_utf8(data, xml, sizeof xml);
-    int applied = 0;
-    char instance[256] = "";
-    for (const char *p = xml; (p = strchr(p, '<')) != NULL; p++) {
-        const char *end = strchr(p, '>');
-        if (!end) break;
-        if (strncmp(p, "<Group ", 7) == 0 && !xml_attr(p, end, "Instance", instance, sizeof instance))
-            instance[0] = 0;
-        else if (strncmp(p, "</Group>", 8) == 0)
-            instance[0] = 0;
-        else if (strncmp(p, "<Field ", 7) == 0) {
-            char name[256], key[600], value[1024];
-            const char *close = strstr(end, "</Field>");
-            if (!close || !xml_attr(p, end, "Name", name, sizeof name)) return 1;
-            snprintf(value, sizeof value, "%.*s", (int)(close - end - 1), end + 1);
-            if (*instance) snprintf(key, sizeof key, "%s/%s", instance, name);
-            else snprintf(key, sizeof key, "%s", name);
-            if (!sd_set(PROFILES, key, value)) return 1;
-            applied++;
-        }
-    }
+    xmlDoc *doc = xmlReadMemory(xml, (int)strlen(xml), NULL, NULL, XML_PARSE_NOERROR | XML_PARSE_NOWARNING | XML_PARSE_NONET);
+    if (!doc) return 1;
+    int applied = apply_fields(xmlDocGetRootElement(doc), "");
+    xmlFreeDoc(doc);
+    if (applied < 0) return 1;
     if (returned && size && *size > 0) returned[0] = 0;
     return applied ? 0 : 1;
 }
