@@ -623,8 +623,8 @@ namespace Intermec.DataCollection
         /// </summary>
         ~BarcodeReader()
         {
-            // Only unmanaged cleanup is allowed from the finalizer; passing false skips the native
-            // close, which is done only by Dispose(true).
+            // Only unmanaged cleanup is allowed from the finalizer; passing false still closes the
+            // native handle but skips the managed components.
             Dispose(false);
         }
         #endregion OTA/Constructor/Destructor
@@ -983,19 +983,28 @@ namespace Intermec.DataCollection
                 {
                     components.Dispose();
                 }
-                // The reading is stopped and the trigger released before the handle is closed,
-                // since both need a valid handle.
-                if( _comHandle != 0 )
+            }
+            // The reading is stopped and the trigger released before the handle is closed,
+            // since both need a valid handle.
+            if( _comHandle != 0 )
+            {
+                ITCScanWrapper.ITCSCAN_WinStopReading( _comHandle );
+                if( disposing )
                 {
-                    ITCScanWrapper.ITCSCAN_WinStopReading( _comHandle );
                     if(this.ScannerOn==true)
                         this.ScannerOn=false;
                     hr.hResult = ITCScanWrapper.ITCSCAN_Close( _comHandle );
                 }
-                // Cleared even if closing throws nothing, so a second Dispose does not close the
-                // same handle twice.
-                _comHandle = 0;
+                else
+                {
+                    if( _ScannerOn )
+                        ITCScanWrapper.ITCSCAN_SetTriggerScanner( _comHandle, false );
+                    ITCScanWrapper.ITCSCAN_Close( _comHandle );
+                }
             }
+            // Cleared even if closing throws nothing, so a second Dispose does not close the
+            // same handle twice.
+            _comHandle = 0;
             // Call base class implementation.
             base.Dispose( disposing );
         }
