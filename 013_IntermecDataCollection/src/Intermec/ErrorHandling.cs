@@ -56,7 +56,7 @@ namespace Intermec
 
         public static bool IsWarning(int dwStatus)
         {
-            if (((dwStatus) >> ITC_SEVERITY_BITPOS) == ITC_WARNING_SEVERITY)
+            if (((dwStatus) & ITC_SEVERITYVALUE_ERROR) == ITC_SEVERITYVALUE_WARN)
                 return true;
 
             return false;
