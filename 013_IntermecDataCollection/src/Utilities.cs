@@ -43,9 +43,9 @@ namespace Intermec.DataCollection
             // throws.
             RegCloseKey(pInt);
             // The registry stores UTF-16, two bytes per character, so a 16-byte value such as
-            // "default" plus its terminator decodes to eight characters, with the terminator
-            // included in the string.
-            DefaultScannerName = System.Text.Encoding.Unicode.GetString(data, 0, count);
+            // "default" plus its terminator decodes to eight characters, and the trailing
+            // terminator is then trimmed from the string.
+            DefaultScannerName = System.Text.Encoding.Unicode.GetString(data, 0, count).TrimEnd('\0');
         }
 
         /// <summary>Returns default device barcode scanner name.</summary>
@@ -65,7 +65,7 @@ namespace Intermec.DataCollection
                 data = new byte[count];
                 RegQueryValueExW(pInt, "", 0, ref type, data, ref count);
                 RegCloseKey(pInt);
-                DefaultScannerName = System.Text.Encoding.Unicode.GetString(data, 0, count);
+                DefaultScannerName = System.Text.Encoding.Unicode.GetString(data, 0, count).TrimEnd('\0');
             }
             else
                 throw new System.ApplicationException("Error retreiving barcode scanner name");
