@@ -26,6 +26,11 @@ namespace Intermec.DataCollection
         public int Index;
 
         /// <summary>
+        /// Guards the shared native command batch so one batch is built and executed at a time.
+        /// </summary>
+        private static readonly object BatchLock = new object();
+
+        /// <summary>
         /// Sends only the properties marked dirty, in one batch that starts with BeginCommands and
         /// ends with ExecuteCommands. If nothing is dirty, an empty batch is still executed. The
         /// byte after Index is the field ID the DLL expects for each property, so keep each ID
@@ -33,53 +38,56 @@ namespace Intermec.DataCollection
         /// </summary>
         public void Apply()
         {
-            BeginCommands();
-            if (DirtyMode)
-                AddCommandByte(Index, 0x40, (byte)(Mode));
-            if (DirtyBarcodeIdentifier)
-                AddCommandByte(Index, 0x44, (byte)(BarcodeIdentifier));
-            if (DirtyBarcodeLength)
-                AddCommandInt(Index, 0x80, BarcodeLength);
-            // The mask is sent as a string, and its setter limits it to 26 characters.
-            if (DirtyBarcodeMask)
-                AddCommandString(Index, 0xC0, BarcodeMask);
-            if (DirtyBarcodeWidth)
-                AddCommandInt(Index, 0x94, BarcodeWidth);
-            if (DirtyBarcodeHeight)
-                AddCommandInt(Index, 0x98, BarcodeHeight);
-            // The offsets go out as 16-bit commands, which is why their setters limit them to
-            // -32767..32767. Width and height go out as full ints.
-            if (DirtyHorizontalOffset)
-                AddCommandInt16(Index, 0x84, HorizontalOffset);
-            if (DirtyVerticalOffset)
-                AddCommandInt16(Index, 0x88, VerticalOffset);
-            if (DirtyAreaWidth)
-                AddCommandInt(Index, 0x8C, AreaWidth);
-            if (DirtyAreaHeight)
-                AddCommandInt(Index, 0x90, AreaHeight);
-            if (DirtyAutomaticCorrection)
-                AddCommandByte(Index, 0x54, (byte)(AutomaticCorrection));
-            if (DirtyFocusCheck)
-                AddCommandByte(Index, 0x48, (byte)(FocusCheck));
-            if (DirtyImageRatioCheck)
-                AddCommandByte(Index, 0x50, (byte)(ImageRatioCheck));
-            if (DirtyProjectiveMappingResolution)
-                AddCommandByte(Index, 0x60, (byte)ProjectiveMappingResolution);
-            if (DirtyOutputFormat)
-                AddCommandByte(Index, 0x64, (byte)(OutputFormat));
-            if (DirtyOutputCompression)
-                AddCommandByte(Index, 0x68, (byte)(OutputCompression));
-            // QualitySetting and Filtering are already bytes, so they need no cast.
-            if (DirtyQualitySetting)
-                AddCommandByte(Index, 0x5C, QualitySetting);
-            if (DirtyContrastEnhancement)
-                AddCommandByte(Index, 0x6C, (byte)(ContrastEnhancement));
-            if (DirtySharpening)
-                AddCommandByte(Index, 0x70, (byte)(Sharpening));
-            if (DirtyFiltering)
-                AddCommandByte(Index, 0x74, Filtering);
+            lock (BatchLock)
+            {
+                BeginCommands();
+                if (DirtyMode)
+                    AddCommandByte(Index, 0x40, (byte)(Mode));
+                if (DirtyBarcodeIdentifier)
+                    AddCommandByte(Index, 0x44, (byte)(BarcodeIdentifier));
+                if (DirtyBarcodeLength)
+                    AddCommandInt(Index, 0x80, BarcodeLength);
+                // The mask is sent as a string, and its setter limits it to 26 characters.
+                if (DirtyBarcodeMask)
+                    AddCommandString(Index, 0xC0, BarcodeMask);
+                if (DirtyBarcodeWidth)
+                    AddCommandInt(Index, 0x94, BarcodeWidth);
+                if (DirtyBarcodeHeight)
+                    AddCommandInt(Index, 0x98, BarcodeHeight);
+                // The offsets go out as 16-bit commands, which is why their setters limit them to
+                // -32767..32767. Width and height go out as full ints.
+                if (DirtyHorizontalOffset)
+                    AddCommandInt16(Index, 0x84, HorizontalOffset);
+                if (DirtyVerticalOffset)
+                    AddCommandInt16(Index, 0x88, VerticalOffset);
+                if (DirtyAreaWidth)
+                    AddCommandInt(Index, 0x8C, AreaWidth);
+                if (DirtyAreaHeight)
+                    AddCommandInt(Index, 0x90, AreaHeight);
+                if (DirtyAutomaticCorrection)
+                    AddCommandByte(Index, 0x54, (byte)(AutomaticCorrection));
+                if (DirtyFocusCheck)
+                    AddCommandByte(Index, 0x48, (byte)(FocusCheck));
+                if (DirtyImageRatioCheck)
+                    AddCommandByte(Index, 0x50, (byte)(ImageRatioCheck));
+                if (DirtyProjectiveMappingResolution)
+                    AddCommandByte(Index, 0x60, (byte)ProjectiveMappingResolution);
+                if (DirtyOutputFormat)
+                    AddCommandByte(Index, 0x64, (byte)(OutputFormat));
+                if (DirtyOutputCompression)
+                    AddCommandByte(Index, 0x68, (byte)(OutputCompression));
+                // QualitySetting and Filtering are already bytes, so they need no cast.
+                if (DirtyQualitySetting)
+                    AddCommandByte(Index, 0x5C, QualitySetting);
+                if (DirtyContrastEnhancement)
+                    AddCommandByte(Index, 0x6C, (byte)(ContrastEnhancement));
+                if (DirtySharpening)
+                    AddCommandByte(Index, 0x70, (byte)(Sharpening));
+                if (DirtyFiltering)
+                    AddCommandByte(Index, 0x74, Filtering);
 
-            ExecuteCommands();
+                ExecuteCommands();
+            }
         }
 
         #region imports
