@@ -46,7 +46,7 @@ namespace Intermec.DataCollection.RFID
             ErrorNumber, System.Text.StringBuilder lpErrorString);
 
         [DllImport(@"ITCRFID.dll", CharSet = CharSet.Unicode)]
-        private static extern int ITCRFID_GetXMLData(IntPtr pHandle, string
+        private static extern int ITCRFID_GetXMLData(IntPtr pHandle, System.Text.StringBuilder
             pszXML_Tags, int XMLLen);
 
         [DllImport(@"ITCRFID.dll", CharSet = CharSet.Unicode)]
@@ -374,11 +374,11 @@ namespace Intermec.DataCollection.RFID
                     PlayGoodSoundNoTags();
             }
             // One char more than XMLSize is allocated for the terminator. For example, XMLSize 100
-            // gives a 101-char string. The GetXMLData result goes to hResult only, so LastError
+            // gives a 101-char buffer. The GetXMLData result goes to hResult only, so LastError
             // keeps the code from ITCRFID_Command.
-            string str = new string('\0', XMLSize + 1);
+            System.Text.StringBuilder str = new System.Text.StringBuilder(XMLSize + 1);
             hResult.hResult = ITCRFID_GetXMLData(_comHandle, str, XMLSize);
-            return str;
+            return str.ToString();
         }
 
         public bool Write(string XMLdoc)

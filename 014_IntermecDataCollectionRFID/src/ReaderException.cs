@@ -56,7 +56,7 @@ public class ReaderException : ApplicationException
         [DllImport("ITCRFID.DLL", CharSet = CharSet.Unicode)]
         internal static extern int GetCurrentDocLen(IntPtr comHandle);
         [DllImport("ITCRFID.DLL", CharSet = CharSet.Unicode)]
-        internal static extern int GetCurrentDoc(IntPtr comHandle, string data, int maxlen);
+        internal static extern int GetCurrentDoc(IntPtr comHandle, StringBuilder data, int maxlen);
     }
 
     public sealed class Field 

@@ -206,12 +206,12 @@ namespace Intermec.DataCollection.RFID
 
                 int len = XML_Api.GetCurrentDocLen(ComHandle);
                 // The buffer holds len characters plus one for the terminator the native call
-                // writes, so the returned string ends in a '\0' character.
-                string XMLString = new string('\0', len + 1);
+                // writes.
+                StringBuilder XMLString = new StringBuilder(len + 1);
                 XML_Api.GetCurrentDoc(ComHandle, XMLString, len);
 
                 XML_Api.XMLreader_CloseDoc(ComHandle);
-                return XMLString;
+                return XMLString.ToString();
             }
             return "";
         }
