@@ -49,6 +49,12 @@ namespace Tests
             using (var bri = new BriSetup(facts: "PING=PONG\n"))
             {
                 var reader = new BasicBRIReader(null, bri.NoLog);
+                // A reader that can't be reached fails the Open, and leaves the next Open free.
+                var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+                listener.Start();
+                int closedPort = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+                listener.Stop();
+                Assert.Throws<BasicReaderException>(() => reader.Open("TCP://127.0.0.1:" + closedPort));
                 reader.Open(bri.Uri);
                 Assert.True(reader.IsConnected);
                 Assert.Equal("PONG\r\nOK>", reader.Execute("PING"));
@@ -62,6 +68,7 @@ namespace Tests
                 Assert.False(reader.IsConnected);
                 var closed = Assert.Throws<BasicReaderException>(() => reader.Execute("PING"));
                 Assert.Equal(BasicReaderException.BEX_NO_CONNECTION, closed.ErrorCode);
+                reader.Close();
             }
         }
 

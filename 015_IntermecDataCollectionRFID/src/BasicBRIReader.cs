@@ -245,7 +245,15 @@ namespace Intermec.DataCollection.RFID
             {
                 case PROTOCOL_TCP:
                     conn = new TCPReaderConnection(connInfo.sAddress, connInfo.iPortNumber, logger);
-                    conn.open();
+                    try
+                    {
+                        conn.open();
+                    }
+                    catch
+                    {
+                        conn = null;
+                        throw;
+                    }
                     break;
                 case PROTOCOL_SERIAL:
                     conn = new SerialReaderConnection(connInfo.sAddress, logger);
@@ -339,7 +347,7 @@ namespace Intermec.DataCollection.RFID
                     }
 
                     // Then, stop the ReadProcessor thread and close the connection.
-                    if (readProcessor != null)
+                    if (readProcessor != null && this.connInfo != null)
                     {
                         readProcessor.stop();
 

@@ -277,13 +277,29 @@ namespace Intermec.DataCollection.RFID
 
                     // opens TCP connection
                     conn = new TCPReaderConnection(connInfo.sAddress, connInfo.iPortNumber, logger);
-                    conn.open();
+                    try
+                    {
+                        conn.open();
+                    }
+                    catch
+                    {
+                        conn = null;
+                        throw;
+                    }
 
                     break;
                 case PROTOCOL_SERIAL:
                     // opens Serial port connection
                     conn = new SerialReaderConnection(connInfo.sAddress, logger);
-                    conn.open();
+                    try
+                    {
+                        conn.open();
+                    }
+                    catch
+                    {
+                        conn = null;
+                        throw;
+                    }
 
                     break;
                 default:
@@ -376,7 +392,7 @@ namespace Intermec.DataCollection.RFID
             {
                 try
                 {
-                    if (readProcessor != null)
+                    if (readProcessor != null && this.connInfo != null)
                     {
                         readProcessor.stop();
                         // The reader settings are restored and the link is closed only in BRI
