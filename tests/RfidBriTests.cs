@@ -138,6 +138,15 @@ namespace Tests
 #pragma warning disable 618
                 var reader = new BasicEPCReader(null);
 #pragma warning restore 618
+                // A peer that answers the handshake wrongly fails the Open, and leaves the next
+                // Open free.
+                var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+                listener.Start();
+                var wrong = System.Text.Encoding.ASCII.GetBytes("RPR1ER10T1T1ER00END1");
+                listener.AcceptTcpClientAsync().ContinueWith(client => client.Result.GetStream().Write(wrong, 0, wrong.Length));
+                var failed = Assert.Throws<BasicReaderException>(() => reader.Open("TCP://127.0.0.1:" + ((System.Net.IPEndPoint)listener.LocalEndpoint).Port));
+                Assert.Equal(BasicReaderException.BEX_READER_HANDSHAKE_FAILED, failed.ErrorCode);
+                listener.Stop();
                 reader.Open(bri.Uri);
                 Assert.True(reader.IsConnected);
                 Assert.Contains("PONG", reader.Execute("PING"));

@@ -172,7 +172,7 @@ namespace Intermec.DataCollection.RFID
 				
                 // Protocol type 1 is the only transport accepted; any other value throws
                 // BEX_UNSUPPORTED_TRANSPORT.
-                case 1:  conn = new TCPReaderConnection(connInfo.sAddress, connInfo.iPortNumber, logger); conn.open(); break;
+                case 1:  conn = new TCPReaderConnection(connInfo.sAddress, connInfo.iPortNumber, logger); break;
 				
 				default: 
 					
@@ -180,7 +180,21 @@ namespace Intermec.DataCollection.RFID
 				
 			}
 			
-			bool hs = handshake(SenderHandshakeMsg, ReceiverHandshakeMsg);
+			bool hs = false;
+			try
+			{
+				conn.open();
+				hs = handshake(SenderHandshakeMsg, ReceiverHandshakeMsg);
+			}
+			finally
+			{
+				if (!hs)
+				{
+					IReaderConnection failedConn = conn;
+					conn = null;
+					failedConn.close();
+				}
+			}
 			if (hs)
 			{
 				// The queue must exist before the processors are built and started, since they are
