@@ -4,7 +4,8 @@ namespace Intermec.DataCollection.RFID
     /// A simple implementation of a bounded-buffer event queue. Interrupts while waiting
     /// make dequeue return null instead of raising exceptions.
     /// Flush operations are implemented by resetting the buffer insert index (tail) to the
-    /// release index (head). Insert operations are executed by the event source classes
+    /// release index (head), or just past it while the consumer holds an unreleased event.
+    /// Insert operations are executed by the event source classes
     /// through queue, while release operations are executed by the event consumer class
     /// through dequeue and releaseEvent. The EventQueue thus operates 
     /// as a multiple-producer (multiple event sources), single-consumer, bounded-buffer.
@@ -14,6 +15,7 @@ namespace Intermec.DataCollection.RFID
         private int EVT_QUEUE_SIZE;
         private int tail; /* index of insert position */
         private int head; /* index of release position */
+        private bool eventHeld = false; /* consumer holds the head slot until releaseEvent */
         private BasicReaderEvent[] brEventArray;
 
         /// <summary>
@@ -44,7 +46,8 @@ namespace Intermec.DataCollection.RFID
 
         // synchronized method to flush the event queue
         // implemented by resetting tail to the current
-        // head location, i.e. everything in the queue
+        // head location (or just past it while the consumer
+        // holds the head event), i.e. everything in the queue
         // after the head location is discarded.
         internal void Flush()
         {
@@ -52,7 +55,7 @@ namespace Intermec.DataCollection.RFID
             {
                 // Discards every pending event; the consumer's current head slot stays valid until
                 // releaseEvent.
-                tail = head;
+                tail = eventHeld ? (head + 1) % EVT_QUEUE_SIZE : head;
             }
         }
 
@@ -71,7 +74,7 @@ namespace Intermec.DataCollection.RFID
                 {
                     // With no subscribers the queue is emptied instead of storing an event nobody
                     // would receive.
-                    tail = head;
+                    tail = eventHeld ? (head + 1) % EVT_QUEUE_SIZE : head;
                     Owner.logger.logTrace("EventQueue - Flush", BasicBRIReader.LoggerOptions.TraceSeverityLevels.DEBUG);
                     return;
                 }
@@ -158,6 +161,7 @@ namespace Intermec.DataCollection.RFID
                 // The head slot is returned without advancing; producers cannot overwrite it until
                 // releaseEvent moves head.
                 eventData = brEventArray[head];
+                eventHeld = true;
                 return eventData;
             }
         }
@@ -174,6 +178,7 @@ namespace Intermec.DataCollection.RFID
                 // Must be called exactly once per non-null dequeue result; calling it on an empty
                 // queue would move head past tail.
                 head = (head + 1) % EVT_QUEUE_SIZE;
+                eventHeld = false;
             }
         }
     }
