@@ -174,6 +174,7 @@ namespace Intermec.DataCollection.RFID
 				catch(System.Exception e)
 				{
 					SupportClass.WriteStackTrace(e, CFConsole.Error);
+					debugLog = null;
 					return;
 				}
 			}
@@ -196,8 +197,9 @@ namespace Intermec.DataCollection.RFID
 				byte[] bufferFilename = System.Text.Encoding.ASCII.GetBytes("Filename: " + logFile);
 				iTotalDataSize += bufferFilename.Length;
 
-				// backupIfNeeded calls open again, but m_fNewOpen is still true there, so the
-				// reopened file gets its own header too.
+				// backupIfNeeded calls open again; m_fNewOpen is cleared first so that open only
+				// reopens, and the header below lands in the reopened file.
+				m_fNewOpen = false;
 				backupIfNeeded(iTotalDataSize);
 
 				debugLog.Write(lineTerm, 0, lineTerm.Length);
@@ -211,7 +213,7 @@ namespace Intermec.DataCollection.RFID
 
 				lCurrentFileSize += iTotalDataSize;
 
-				// Cleared only after the header, so later rollovers reopen without writing a
+				// Stays cleared, so later rollovers reopen without writing a
 				// session header.
 				m_fNewOpen = false;
 			}

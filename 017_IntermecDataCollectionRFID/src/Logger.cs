@@ -267,6 +267,7 @@ namespace Intermec.DataCollection.RFID
                 catch (Exception e)
                 {
                     SupportClass.WriteStackTrace(e, CFConsole.Error);
+                    debugLog = null;
                     // A single-name open failure is thrown to the caller, while a failure across
                     // the list is only reported on the console.
                     throw new BasicReaderException(e.Message, BasicReaderException.BEX_IO_EXCEPTION);
