@@ -63,7 +63,7 @@ namespace Intermec.DataCollection.RFID
         // Application settings are turned into the same strings the registry uses, so
         // ResolveDefaultSettings can check both sources the same way.
         sOptLogEnable = aOpts.LogEnable ? "TRUE" : "FALSE";
-        sOptLogFilePath = aOpts.LogFilePath;
+        sOptLogFilePath = (null == (object)aOpts.LogFilePath) ? "" : aOpts.LogFilePath;
         sOptLogFormat = aOpts.ShowNonPrintableChars ? "ASCII" : "TEXT";
         sOptTimeBase = aOpts.TimeStampEnable ? "TIMESTAMP" : "NONE";
         sOptMaxFileSize = aOpts.MaxFileSize.ToString();
@@ -413,9 +413,12 @@ namespace Intermec.DataCollection.RFID
         {
           // Set the file name to that
           int length = sOptLogFilePath.Length;
-          // Splits at the first dot, so ".\log.txt" gives an empty name and the extension
-          // ".\log.txt". A dot as the very last character drops the extension.
-          int dpos = sOptLogFilePath.IndexOf('.');
+          // Splits at the last dot after the last folder separator, so ".\log.txt" gives the
+          // name ".\log" and the extension ".txt". A dot as the very last character drops the
+          // extension.
+          int dpos = sOptLogFilePath.LastIndexOf('.');
+          if (dpos < sOptLogFilePath.LastIndexOfAny(new char[] { '\\', '/' }))
+            dpos = -1;
           if (-1 == dpos)
             dpos = length;
 
