@@ -644,7 +644,7 @@ namespace Intermec.DataCollection.RFID
                 // buffers, must copy the data that follows the current message to be
                 // copied to the current start of the message and then readjust indexes
                 // to reflect the new buffer state...
-                k = getDataLength(aMsgEndIndex, m_iDataEndIndex);
+                k = getDataLength(aMsgEndIndex, m_iDataEndIndex) - 1;
                 if (k > 0)
                 {
                     if ((offset = seek(aMsgEndIndex, 1)) != - 1)
@@ -660,10 +660,10 @@ namespace Intermec.DataCollection.RFID
                             // to the response scratch buffer, then written back from the message
                             // start onward and wrapped to the front as needed.
                             copyData(responseBuffer.dataBuffer, offset, k);
-                            int len1 = readBufferSize - aMsgStartIndex;
+                            int len1 = Math.Min(k, readBufferSize - aMsgStartIndex);
                             System.Array.Copy((System.Array) responseBuffer.dataBuffer, 0, (System.Array) rawReadBuffer, aMsgStartIndex, len1);
                             int len2 = k - len1;
-                            if (len1 > 0)
+                            if (len2 > 0)
                             {
                                 System.Array.Copy((System.Array) responseBuffer.dataBuffer, len1, (System.Array) rawReadBuffer, 0, len2);
                                 m_iDataEndIndex = len2 - 1;
