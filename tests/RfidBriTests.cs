@@ -104,12 +104,17 @@ namespace Tests
         [Fact]
         public void AReplyWithoutThePromptTimesOut()
         {
-            using (var bri = new BriSetup(facts: "Hang=SLOW\nSLOW=WORKING\n"))
+            using (var bri = new BriSetup(facts: "Hang=SLOW\nSLOW=WORKING\nPING=PONG\n"))
             {
                 var reader = new BasicBRIReader(null, bri.NoLog);
                 reader.Open(bri.Uri);
                 var e = Assert.Throws<BasicReaderException>(() => reader.Execute("SLOW", 100));
                 Assert.Equal(BasicReaderException.BEX_TIMEOUT_EXCEPTION, e.ErrorCode);
+                // The prompt comes late; the next command still waits for its own reply.
+                bri.Events("OK>\n");
+                Assert.True(BriSetup.WaitFor(() => !File.Exists(Path.Combine(bri.S.Dir, "brievents.txt"))));
+                Thread.Sleep(300);
+                Assert.Equal("PONG\r\nOK>", reader.Execute("PING"));
                 reader.Close();
             }
         }

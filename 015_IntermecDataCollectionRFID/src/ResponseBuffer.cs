@@ -90,6 +90,7 @@ namespace Intermec.DataCollection.RFID
 			{
 				this.data = data;
 				length = 0;
+				DataReady.Reset();
 				readyAndWaitingForData = true;
 				
 				hasError = false;

@@ -88,6 +88,7 @@ namespace Intermec.DataCollection.RFID
             {
                 this.data = data;
                 this.length = 0;
+                DataReady.Reset();
                 readyAndWaitingForData = true;
                 hasError = false;
                 brException = null;
