@@ -379,7 +379,16 @@ namespace Intermec.DataCollection.RFID
             {
                 case PROTOCOL_TCP:
                     conn = new TCPReaderConnection(connInfo.sAddress, connInfo.iPortNumber, logger);
-                    conn.open();
+                    try
+                    {
+                        conn.open();
+                    }
+                    catch
+                    {
+                        try { conn.close(); } catch { }
+                        conn = null;
+                        throw;
+                    }
                     break;
                 case PROTOCOL_IRDA:
                     // Over IrDA, automatic trigger polling is turned off before anything is sent.
@@ -394,14 +403,13 @@ namespace Intermec.DataCollection.RFID
                         + SupportClass.ToString(BRIConstants.LINE_FEED), SupportClass.ToString(BRIConstants.BRI_COMMAND_SUCCESS),
                         1500))
                     {
-                        // The connection is closed and cleared only when a physical link is up.
-                        // Without a physical link, conn keeps its object, so a later Open throws
-                        // -51.
+                        // The connection is closed only when a physical link is up. conn is
+                        // cleared either way, so a later Open can succeed.
                         if (conn.IsPhyConnected())
                         {
                             conn.close();
-                            conn = null;
                         }
+                        conn = null;
                         throw new BasicReaderException(-53);
                     }
 
@@ -478,20 +486,32 @@ namespace Intermec.DataCollection.RFID
         }
         public virtual void Close()
         {
-            // Close holds the same lock as Execute and reopen. It cannot interleave with a command
-            // in flight or with reconnect steps.
+            // The event thread is stopped before the lock is taken, so an event being dispatched
+            // can still use the lock or the UI thread. The rest of Close holds the same lock as
+            // Execute and reopen. It cannot interleave with a command in flight or with reconnect
+            // steps.
+            if (eventProcessor != null)
+            {
+                eventProcessor.stop();
+                // The event thread is fully joined before the read side is stopped. Events
+                // still being dispatched finish before the connection goes away.
+                if (OwnerCtrl != null && !OwnerCtrl.InvokeRequired)
+                {
+                    while (!eventProcessor.myThread.Instance.Join(10))
+                    {
+                        Application.DoEvents();
+                    }
+                }
+                else
+                {
+                    eventProcessor.myThread.Join();
+                }
+                eventProcessor = null;
+            }
             lock (this)
             {
                 try
                 {
-                    if (eventProcessor != null)
-                    {
-                        eventProcessor.stop();
-                        // The event thread is fully joined before the read side is stopped. Events
-                        // still being dispatched finish before the connection goes away.
-                        eventProcessor.myThread.Join();
-                        eventProcessor = null;
-                    }
                     if (readProcessor != null)
                     {
                         readProcessor.stop();
