@@ -49,11 +49,13 @@ namespace Intermec.DataCollection.RFID
 		}
 		
 		/// <summary>
-		/// This overload sets neither the formats nor the port, so the values set by the base
-		/// constructor stay.
+		/// This overload fixes both formats to EPC text and leaves the default port to the base
+		/// constructor.
 		/// </summary>
 		public BasicEPCReader(System.Windows.Forms.Control OwnerCaller, int aReadBufferSize):base(OwnerCaller, aReadBufferSize)
 		{
+			m_CommandFormat = IBasicRFIDReader_Fields.MSG_FORMAT_EPCTEXT;
+			m_ResponseFormat = IBasicRFIDReader_Fields.MSG_FORMAT_EPCTEXT;
 		}
 		
 		

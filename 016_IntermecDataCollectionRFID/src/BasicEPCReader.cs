@@ -74,6 +74,8 @@ namespace Intermec.DataCollection.RFID
 		//--------------------------------------------------------------------------
 		public BasicEPCReader(System.Windows.Forms.Control OwnerCaller, int aReadBufferSize):base(OwnerCaller, aReadBufferSize)
 		{
+			m_CommandFormat = IBasicRFIDReader_Fields.MSG_FORMAT_EPCTEXT;
+			m_ResponseFormat = IBasicRFIDReader_Fields.MSG_FORMAT_EPCTEXT;
 		}
 		
 		//--------------------------------------------------------------------------
@@ -301,6 +303,8 @@ namespace Intermec.DataCollection.RFID
 			else
 			{
 				// handshake failed; fail openConnection
+				conn.close();
+				conn = null;
 				throw new BasicReaderException(BasicReaderException.BEX_READER_HANDSHAKE_FAILED);
 			}
 		}

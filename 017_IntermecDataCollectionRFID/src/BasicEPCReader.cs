@@ -88,7 +88,11 @@ namespace Intermec.DataCollection.RFID
             m_DefaultTCPPort = 4684;
         }
 
-        public BasicEPCReader(System.Windows.Forms.Control OwnerCaller, int aReadBufferSize) : base(OwnerCaller, aReadBufferSize) { }
+        public BasicEPCReader(System.Windows.Forms.Control OwnerCaller, int aReadBufferSize) : base(OwnerCaller, aReadBufferSize)
+        {
+            m_CommandFormat = IBasicRFIDReader_Fields.MSG_FORMAT_EPCTEXT;
+            m_ResponseFormat = IBasicRFIDReader_Fields.MSG_FORMAT_EPCTEXT;
+        }
 
         #region Reader IO Methods
 
