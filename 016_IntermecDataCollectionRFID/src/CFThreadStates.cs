@@ -176,8 +176,8 @@ namespace Intermec.DataCollection.RFID
         {
             try
             {
-                // IsTimedOut is never reset, so after the first timeout every timed Wait on this
-                // key reports a timeout and skips reacquiring the lock.
+                // IsTimedOut is cleared each time a timed Wait arms its timer, so it reflects
+                // only the most recent timed Wait on this key.
                 return GetState(obj).IsTimedOut;
             }
             catch
@@ -355,6 +355,7 @@ namespace Intermec.DataCollection.RFID
 
             public bool BeginTimeout (int TimeoutMs)
             {
+                IsTimedOut = false;
                 if (Timeout != null)
                 {
                     Timeout.Change (TimeoutMs, -1);
