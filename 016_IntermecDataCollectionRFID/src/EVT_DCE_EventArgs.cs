@@ -53,7 +53,7 @@ namespace Intermec.DataCollection.RFID
 		
 		/// <summary>
 		/// Parses the reader ID and state from text such as "EVT:DCE DEVICE 1 CONNECTED EVENT\r\n";
-		/// the state runs from after the ID to the first carriage return.
+		/// the state runs from after the ID to the next space or carriage return, whichever comes first.
 		/// </summary>
 		internal static void  DeviceStateHelper(byte[] rawData, out DEVICE_CONNECT_STATES DeviceConnectState, out int ReaderID)
 		{
@@ -69,6 +69,9 @@ namespace Intermec.DataCollection.RFID
 			ReaderID = System.Convert.ToInt32(tempRawData.Substring(spaceFoundAt, startIndex - spaceFoundAt));
 			startIndex++;
 			spaceFoundAt = tempRawData.IndexOf('\r', startIndex);
+			int stateEnd = tempRawData.IndexOf(' ', startIndex);
+			if (stateEnd >= 0 && stateEnd < spaceFoundAt)
+				spaceFoundAt = stateEnd;
 			System.String dceState = tempRawData.Substring(startIndex, spaceFoundAt - startIndex);
 			
 			// Considered making States a class, but opted for String comparison because of the limited number and that
