@@ -11,6 +11,7 @@ namespace Intermec.DataCollection.RFID
 		private	int EVT_QUEUE_SIZE;
 		private int tail;
 		private int head;
+		private bool dispatching;
         private BasicReaderEvent [] brEventArray;
         internal virtual BasicReaderEvent TailNode
         {
@@ -46,7 +47,7 @@ namespace Intermec.DataCollection.RFID
 			lock(this)
 			{
 				// Empty pending queue.		
-				tail = head;
+				tail = dispatching ? (head + 1) % EVT_QUEUE_SIZE : head;
 			}
 		}
 
@@ -67,7 +68,7 @@ namespace Intermec.DataCollection.RFID
 				if (nEventSubscribers == 0) 
 				{
 					// Nobody home -Don't queue events
-					tail = head;	// Flush the current queue...
+					tail = dispatching ? (head + 1) % EVT_QUEUE_SIZE : head;	// Flush the current queue...
 					Owner.logger.logTrace("EventQueue - Flush", BasicBRIReader.LoggerOptions.TraceSeverityLevels.DEBUG);
 					return;
 				}
@@ -149,6 +150,7 @@ namespace Intermec.DataCollection.RFID
 			
 				// dequeue				
                 BasicReaderEvent	evt		= brEventArray[head];
+					dispatching = true;
 					return evt;
 			}
 		}
@@ -162,6 +164,7 @@ namespace Intermec.DataCollection.RFID
 			{
 				// the head must increment to move the next element to the head
 				head = (head + 1) % EVT_QUEUE_SIZE;
+				dispatching = false;
 			}
 		}
 	}
