@@ -185,6 +185,7 @@ namespace Intermec.DataCollection.RFID
                 catch (Exception e)
                 {
                     SupportClass.WriteStackTrace(e, CFConsole.Error);
+                    debugLog = null;
                     return;
                 }
             }
@@ -206,8 +207,9 @@ namespace Intermec.DataCollection.RFID
                 iNumberOfBytes += lineTerm.Length;
                 byte[] LogFileName = System.Text.Encoding.ASCII.GetBytes("Filename: " + logFile);
                 iNumberOfBytes += LogFileName.Length;
-                // open() is re-entered from backupIfNeeded, but m_fNewOpen is still true at that
-                // point only on the first call, so the header is written only once.
+                // open() is re-entered from backupIfNeeded, so m_fNewOpen is cleared first and the
+                // header is written only once.
+                m_fNewOpen = false;
                 backupIfNeeded(iNumberOfBytes);
 				debugLog.Write(lineTerm, 0, lineTerm.Length);
                 debugLog.Write(DashLine, 0, DashLine.Length);
@@ -219,7 +221,7 @@ namespace Intermec.DataCollection.RFID
                 debugLog.Write(LogFileName, 0, LogFileName.Length);
                 lCurrentFileSize += iNumberOfBytes;
 
-                // Cleared after the header so rollover reopens write only the shorter rollover
+                // Stays cleared so rollover reopens write only the shorter rollover
                 // banner.
                 m_fNewOpen = false;
             }
