@@ -138,6 +138,12 @@ namespace Intermec.DataCollection.RFID
 			{ 
 				SupportClass.WriteStackTrace(e, CFConsole.Error);
 			} 
+			catch(SocketException e) 
+			{ 
+				SupportClass.WriteStackTrace(e, CFConsole.Error);
+				irSock.Close();
+				irSock = null;
+			} 
 			connected = false;
 		}
         
@@ -147,6 +153,7 @@ namespace Intermec.DataCollection.RFID
 		public bool Open()
 		{
             fSocketClosed = false;
+            connected = false;
 
             if (irSock != null)
             {
@@ -237,6 +244,11 @@ namespace Intermec.DataCollection.RFID
         public bool Send(byte[] abCmd)
         {
 			bool bOk = false;
+
+            if (irSock == null)
+            {
+                return false;
+            }
 
             try
             {
