@@ -51,9 +51,8 @@ namespace Intermec.DataCollection.RFID
 		public bool AbortReceive
 		{
 			get { return IrClient.Abort; } 
-			// Any assignment, including false, sets the abort flag, so abort cannot be cleared
-			// through this property.
-			set { IrClient.Abort = true; }
+			// Sets or clears the abort flag on the client.
+			set { IrClient.Abort = value; }
 		}
 
 		public bool IrDASocketWasClosed
@@ -215,8 +214,8 @@ namespace Intermec.DataCollection.RFID
         public void close()
         {
             CFConsole.WriteLine("IrDACnx.close()...");
-            // Throws if called when the client was never created or was already closed.
-            IrClient.Close();
+            // Does nothing to the client if it was never created or was already closed.
+            if (IrClient != null) IrClient.Close();
             IrClient = null;            // free socket memory
             CFConsole.WriteLine("IrDACnx.close() end");
         }
