@@ -648,9 +648,11 @@ namespace Intermec.DataCollection.RFID
                 {
                     // just one file is set, take that for everything
                     int istart = sOptLogFilePath.Length;
-                    // Splits at the first dot, so ".\log.txt" splits at index 0, giving an empty
-                    // base and the extension "\log.txt".
-                    int iidx = sOptLogFilePath.IndexOf('.');
+                    // Splits at the last dot after the last folder separator, so ".\log.txt" gives
+                    // the base ".\log" and the extension ".txt".
+                    int iidx = sOptLogFilePath.LastIndexOf('.');
+                    if (iidx < sOptLogFilePath.LastIndexOfAny(new char[] { '\\', '/' }))
+                        iidx = -1;
                     if (iidx == -1)
                         iidx = istart;
                     file = (iidx == 0)?"":sOptLogFilePath.Substring(0, iidx);
