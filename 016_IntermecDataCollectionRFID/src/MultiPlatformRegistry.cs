@@ -94,11 +94,9 @@ namespace Intermec.DataCollection.RFID
 				byte[]	barray = GetValue(rootKey, keyName, valueName);
 				if (barray != null)
 				{
-					// The length passed is one byte short of the buffer, so for an even-sized
-					// UTF-16 buffer the last character is half cut; for "AB\0" (6 bytes) the
-					// decoder sees 5 bytes and returns "AB" plus whatever it makes of the stray
-					// byte.
-					sData = System.Text.Encoding.Unicode.GetString(barray, 0, (barray.Length-1));  
+					// The whole buffer is decoded and trailing UTF-16 nulls are removed; for "AB\0"
+					// (6 bytes) the result is "AB".
+					sData = System.Text.Encoding.Unicode.GetString(barray, 0, barray.Length).TrimEnd('\0');  
 				}
 			}
 			catch
@@ -253,7 +251,7 @@ namespace Intermec.DataCollection.RFID
 			/// </summary>
 
 			[ DllImport("coredll.dll")] 
-				private static extern int RegCreateKeyEx(uint hKey, string lpSubKey, uint dwReserved, uint dwOptions,	int samDesired, ref object iDummy, ref uint phkResult, ref uint lpdwDisposition);
+				private static extern int RegCreateKeyEx(uint hKey, string lpSubKey, uint dwReserved, string lpClass, uint dwOptions,	int samDesired, IntPtr lpSecurityAttributes, ref uint phkResult, ref uint lpdwDisposition);
 
 
 		
@@ -288,7 +286,7 @@ namespace Intermec.DataCollection.RFID
 				{
 					// Zero options and zero access rights are passed; the disposition output is
 					// never read.
-					int iErrRetVal = RegCreateKeyEx (hKey, lpSubKey, 0, 0, 0, ref iDummy, ref phkResult, ref lpdwDisposition);
+					int iErrRetVal = RegCreateKeyEx (hKey, lpSubKey, 0, null, 0, 0, IntPtr.Zero, ref phkResult, ref lpdwDisposition);
 					return(iErrRetVal);
 				}
 				catch
