@@ -897,7 +897,7 @@ namespace Intermec.DataCollection.RFID
                     {
                         // wrapped around;
                         // first, copy data to temp data buffer
-                        int temLength = getDataLength(aMsgEndIndex, m_iDataEndIndex);
+                        int temLength = getDataLength(aMsgEndIndex, m_iDataEndIndex) - 1;
                         if (temLength > 0)
                         {
                             int startIndex = seek(aMsgEndIndex, 1);
@@ -909,12 +909,12 @@ namespace Intermec.DataCollection.RFID
                                     copyData(responseBuffer.dataBuffer, startIndex, temLength);
 
                                     // second, copy from temp data buffer
-                                    int firstSection = readBufferSize - aMsgStartIndex;
+                                    int firstSection = Math.Min(readBufferSize - aMsgStartIndex, temLength);
                                     Array.Copy(responseBuffer.dataBuffer, 0, rawReadBuffer, aMsgStartIndex, firstSection);
 
                                     // last copy
                                     int secondSection = temLength - firstSection;
-                                    if (firstSection > 0)
+                                    if (secondSection > 0)
                                     {
                                         Array.Copy(responseBuffer.dataBuffer, firstSection, rawReadBuffer, 0, secondSection);
                                         m_iDataEndIndex = secondSection - 1;
