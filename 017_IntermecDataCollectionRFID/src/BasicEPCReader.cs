@@ -245,7 +245,6 @@ namespace Intermec.DataCollection.RFID
             {
                 // don't need to check for port already in use (?)
                 conn = new TCPReaderConnection(connInfo.sAddress, connInfo.iPortNumber, logger);
-                conn.open();
             }
             else
             {
@@ -254,78 +253,86 @@ namespace Intermec.DataCollection.RFID
 
 
 
-            // Perform handshake, establish Read thread via ReadProcessor/start()
-            if (this.handshake(this.SenderHandshakeMsg, this.ReceiverHandshakeMsg))
+            try
             {
-                // The event queue must exist before either thread starts, since both may touch it
-                // at once.
-                eventQueue = new System.Collections.ArrayList();
-
-                // start event thread
-                eventProcessor = new EventProcessor(this);
-
-                // start read thread
-                readProcessor = new ReadProcessor(this);
-                // Cleared before start so only the read thread setting it to true counts as a
-                // successful startup.
-                ReadThreadStatus = false;
-                readProcessor.start();
-
-                try
+                conn.open();
+                // Perform handshake, establish Read thread via ReadProcessor/start()
+                if (this.handshake(this.SenderHandshakeMsg, this.ReceiverHandshakeMsg))
                 {
-                    // Polls up to 100 times at 100 ms, roughly 10 s, before giving up on the read
-                    // thread.
-                    int i = 100;
-                    while ((ReadThreadStatus == false) && (0 < i--))
+                    // The event queue must exist before either thread starts, since both may touch it
+                    // at once.
+                    eventQueue = new System.Collections.ArrayList();
+
+                    // start event thread
+                    eventProcessor = new EventProcessor(this);
+
+                    // start read thread
+                    readProcessor = new ReadProcessor(this);
+                    // Cleared before start so only the read thread setting it to true counts as a
+                    // successful startup.
+                    ReadThreadStatus = false;
+                    readProcessor.start();
+
+                    try
                     {
-                        System.Threading.Thread.Sleep(100); // time enough for thread startup
+                        // Polls up to 100 times at 100 ms, roughly 10 s, before giving up on the read
+                        // thread.
+                        int i = 100;
+                        while ((ReadThreadStatus == false) && (0 < i--))
+                        {
+                            System.Threading.Thread.Sleep(100); // time enough for thread startup
+                        }
+                        if (ReadThreadStatus == false)
+                        {
+                            throw new BasicReaderException(BasicReaderException.BEX_READ_THREAD_FAILED_STARTUP);
+                        }
+                        // Time is counted in sleeps, e.g. 3 sleeps give 300 ms. On success the loop
+                        // runs one step past its last sleep, so a thread that never needed to wait is
+                        // logged as -100 ms.
+                        System.Console.WriteLine("Read Thread startup time = {0}ms", (100 - i) * 100);
                     }
-                    if (ReadThreadStatus == false)
+                    catch (System.Exception excp)
                     {
-                        throw new BasicReaderException(BasicReaderException.BEX_READ_THREAD_FAILED_STARTUP);
+                        SupportClass.WriteStackTrace(excp, CFConsole.Error);
+                        // Rethrown after logging so Open fails; the connection is then closed below.
+                        throw (excp);
                     }
-                    // Time is counted in sleeps, e.g. 3 sleeps give 300 ms. On success the loop
-                    // runs one step past its last sleep, so a thread that never needed to wait is
-                    // logged as -100 ms.
-                    System.Console.WriteLine("Read Thread startup time = {0}ms", (100 - i) * 100);
+
+                    // The event thread starts only after the read thread is confirmed, and gets the
+                    // same roughly 10 s limit.
+                    EventThreadStatus = false;
+                    eventProcessor.start();
+
+                    try
+                    {
+                        int i = 100;
+                        while ((EventThreadStatus == false) && (0 < i--))
+                        {
+                            System.Threading.Thread.Sleep(100); // time enough for thread startup
+                        }
+                        if (EventThreadStatus == false)
+                        {
+                            throw new BasicReaderException(BasicReaderException.BEX_EVENT_THREAD_FAILED_STARTUP);
+                        }
+                        System.Console.WriteLine("Event Thread startup time = {0}ms", (100 - i) * 100);
+                    }
+                    catch (System.Exception excp)
+                    {
+                        SupportClass.WriteStackTrace(excp, CFConsole.Error);
+                        throw (excp);
+                    }
                 }
-                catch (System.Exception excp)
+                else
                 {
-                    SupportClass.WriteStackTrace(excp, CFConsole.Error);
-                    // Rethrown after logging so Open fails, but the connection stays open and
-                    // later Open calls will be refused.
-                    throw (excp);
-                }
-
-                // The event thread starts only after the read thread is confirmed, and gets the
-                // same roughly 10 s limit.
-                EventThreadStatus = false;
-                eventProcessor.start();
-
-                try
-                {
-                    int i = 100;
-                    while ((EventThreadStatus == false) && (0 < i--))
-                    {
-                        System.Threading.Thread.Sleep(100); // time enough for thread startup
-                    }
-                    if (EventThreadStatus == false)
-                    {
-                        throw new BasicReaderException(BasicReaderException.BEX_EVENT_THREAD_FAILED_STARTUP);
-                    }
-                    System.Console.WriteLine("Event Thread startup time = {0}ms", (100 - i) * 100);
-                }
-                catch (System.Exception excp)
-                {
-                    SupportClass.WriteStackTrace(excp, CFConsole.Error);
-                    throw (excp);
+                    // A failed handshake is reported; the connection is then closed below.
+                    throw new BasicReaderException(BasicReaderException.BEX_READER_HANDSHAKE_FAILED);
                 }
             }
-            else
+            catch
             {
-                // A failed handshake leaves conn set and open, so this instance cannot be opened
-                // again.
-                throw new BasicReaderException(BasicReaderException.BEX_READER_HANDSHAKE_FAILED);
+                try { conn.close(); } catch { }
+                conn = null;
+                throw;
             }
         }
 
