@@ -293,6 +293,7 @@ namespace Intermec.DataCollection.RFID
                 iBytesNeeded += _openLine2.Length;
                 // Must come before the writes: backupIfNeeded may close debugLog and open a new
                 // stream.
+                m_fNewOpen = false;
                 backupIfNeeded(iBytesNeeded);
                 debugLog.Write(lineTerm, 0, lineTerm.Length);
                 debugLog.Write(_lineOfDashes, 0, _lineOfDashes.Length);
@@ -381,6 +382,7 @@ namespace Intermec.DataCollection.RFID
 
                         WriteTracePrefix(severity);
                         debugLog.Write(_traceMsg, 0, _traceMsg.Length);
+                        m_fWroteLF = false;
 
                         // Adds the planned byte count rather than re-reading the stream length, so
                         // these totals must match what is actually written.
