@@ -38,6 +38,7 @@ namespace Intermec.DataCollection.RFID
             static extern int RegCreateKeyEx(uint hKey,
                        string lpSubKey,
                        uint dwReserved,
+                       string lpClass,
                        uint dwOptions,
                        int samDesired,
                        ref Object iDummy,
@@ -74,7 +75,7 @@ namespace Intermec.DataCollection.RFID
                 Object iDummy = null;
                 try
                 {
-                    int ires = RegCreateKeyEx(hKey, lpSubKey, 0, 0, 0, ref iDummy, ref phkResult, ref lpdwDisposition);
+                    int ires = RegCreateKeyEx(hKey, lpSubKey, 0, null, 0, 0, ref iDummy, ref phkResult, ref lpdwDisposition);
                     return ires;
                 }
                 catch
@@ -110,9 +111,8 @@ namespace Intermec.DataCollection.RFID
                 byte[] value = GetValue(rootKey, keyName, valueName);
                 if (value != null)
                 {
-                    // Drops the last byte, which removes one byte of the UTF-16 terminator; the
-                    // other terminator byte stays in the string.
-                    sz = Encoding.Unicode.GetString(value, 0, value.Length - 1);
+                    // Decodes the whole value and removes the trailing UTF-16 null terminator.
+                    sz = Encoding.Unicode.GetString(value, 0, value.Length).TrimEnd('\0');
                 }
             }
             catch
