@@ -280,6 +280,8 @@ namespace Intermec.DataCollection.RFID
 		private int compare(byte[] pattern, int index)
 		{
 			int compResult = -1;
+			if (index >= readBufferSize && m_iDataEndIndex < m_iDataStartIndex)
+				index -= readBufferSize;
 			if (0 == pattern.Length || pattern.Length > getDataLength(index, m_iDataEndIndex))
 			{
 				return -1;
@@ -349,7 +351,7 @@ namespace Intermec.DataCollection.RFID
 			}
 			else
 			{
-				for (i = aMsgStartIndex; i < readBufferSize; i++)
+				for (i = (aMsgStartIndex >= m_iDataStartIndex) ? aMsgStartIndex : readBufferSize; i < readBufferSize; i++)
 				{
 					if (rawReadBuffer[i] == eom[0])
 					{
@@ -359,7 +361,7 @@ namespace Intermec.DataCollection.RFID
 						}
 					}	// if
 				}	// for
-				for (i = 0; i <= m_iDataEndIndex; i++)
+				for (i = (aMsgStartIndex < m_iDataStartIndex) ? aMsgStartIndex : 0; i <= m_iDataEndIndex; i++)
 				{
 					if (rawReadBuffer[i] == eom[0])
 					{
@@ -432,7 +434,7 @@ namespace Intermec.DataCollection.RFID
 				}	// else if
 				else
 				{
-					len = getDataLength(aMsgEndIndex, m_iDataEndIndex);
+					len = getDataLength(aMsgEndIndex, m_iDataEndIndex) - 1;
 					if (len > 0)
 					{
 						// The tail after the event wraps past the physical end. It is staged in
@@ -446,11 +448,11 @@ namespace Intermec.DataCollection.RFID
 							{
 								copyData(responseBuffer.dataBuffer, startIdx, len);
 								int part1Len;
-								part1Len = readBufferSize - aMsgStartIndex;
+								part1Len = Math.Min(len, readBufferSize - aMsgStartIndex);
 								Array.Copy(responseBuffer.dataBuffer, 0, rawReadBuffer, aMsgStartIndex, part1Len);
 								int part2Len;
 								part2Len = len - part1Len;
-								if (part1Len > 0)
+								if (part2Len > 0)
 								{
 									Array.Copy(responseBuffer.dataBuffer, part1Len, rawReadBuffer, 0, part2Len);
 									m_iDataEndIndex = part2Len - 1;
@@ -853,11 +855,11 @@ namespace Intermec.DataCollection.RFID
 			}
 			else
 			{
-				returnIndex = searchCharsNoWrap(aStartIndex, readBufferSize - 1,
+				returnIndex = (aStartIndex < m_iDataStartIndex) ? -1 : searchCharsNoWrap(aStartIndex, readBufferSize - 1,
 					aCharSet, fInclusive);
 				if (-1 == returnIndex)
 				{
-					returnIndex = searchCharsNoWrap(0, m_iDataEndIndex,
+					returnIndex = searchCharsNoWrap((aStartIndex < m_iDataStartIndex) ? aStartIndex : 0, m_iDataEndIndex,
 						aCharSet, fInclusive);
 					searchedLen = readBufferSize - aStartIndex + returnIndex;
 				}
