@@ -6,13 +6,6 @@ using System.Threading;
 namespace Intermec.DataCollection.RFID
 {
     /// <summary>
-    /// Callback delegate for the message based event model, called when a reader event is triggered
-    /// </summary>
-    /// <param name="sender"></param>
-    /// <param name="e"></param>
-    public delegate void MessageDispatchEventHandler(object sender, MessageDispatchEventArgs e);
-
-    /// <summary>
     /// Message dispatcher starts a background thread that receives the reader based events from the queue
     /// and communicates these events through the OnMessageDispatch event
     /// </summary>

@@ -1,7 +1,9 @@
 namespace Intermec.DataCollection.RFID
 {
     /// <summary>
-    /// MessageDispatchEventHandler delegate
+    /// Callback delegate for the message based event model, called when a reader event is triggered
     /// </summary>
+    /// <param name="sender"></param>
+    /// <param name="e"></param>
     public delegate void MessageDispatchEventHandler(object sender, MessageDispatchEventArgs e);
 }
