@@ -168,13 +168,12 @@ namespace Intermec.DataCollection.RFID
         /// </summary>
         private void openConnection()
 		{
-			int proto = connInfo.iProtocolType;
-			switch (proto)
+			switch (connInfo.iProtocolType)
 			{
 				
-                // Protocol type 1 is the only transport accepted; any other value throws
+                // TCP is the only transport accepted; any other value throws
                 // BEX_UNSUPPORTED_TRANSPORT.
-                case 1:  conn = new TCPReaderConnection(connInfo.sAddress, connInfo.iPortNumber, logger); break;
+                case PROTOCOL_TCP:  conn = new TCPReaderConnection(connInfo.sAddress, connInfo.iPortNumber, logger); break;
 				
 				default: 
 					

@@ -240,8 +240,8 @@ namespace Intermec.DataCollection.RFID
         //------------------------------------------------------------------------------
         private void openConnection()
         {
-            // Only protocol type 1 (TCP) is handled; every other type is refused.
-            if (connInfo.iProtocolType == 1)
+            // Only TCP is handled; every other protocol type is refused.
+            if (connInfo.iProtocolType == PROTOCOL_TCP)
             {
                 // don't need to check for port already in use (?)
                 conn = new TCPReaderConnection(connInfo.sAddress, connInfo.iPortNumber, logger);
