@@ -304,7 +304,6 @@ namespace Intermec.DataCollection.RFID
                 debugLog.Write(lineTerm, 0, lineTerm.Length);
                 debugLog.Write(_openLine2, 0, _openLine2.Length);
                 lCurrentFileSize += iBytesNeeded;
-                m_fNewOpen = false;
             }
         }
         override public void close()
