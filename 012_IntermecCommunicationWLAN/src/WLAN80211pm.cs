@@ -253,8 +253,8 @@ namespace Intermec.Communication.WLAN
 
             // The value and the profile name are XML-escaped, so characters such as < or & in
             // them are sent as text.
-            szValue = EscapeXml(szValue);
-            ProfileName = EscapeXml(ProfileName);
+            szValue = System.Security.SecurityElement.Escape(szValue);
+            ProfileName = System.Security.SecurityElement.Escape(ProfileName);
 
             // prepare XML configuration setting string
             if (FieldName == FieldNames.ZERO_CONFIG)
@@ -323,13 +323,6 @@ namespace Intermec.Communication.WLAN
             }
 
             return retval;
-        }
-
-        private static string EscapeXml(string s)
-        {
-            if (s == null) return s;
-            return s.Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;")
-                    .Replace("\"", "&quot;").Replace("'", "&apos;");
         }
 
         #endregion
