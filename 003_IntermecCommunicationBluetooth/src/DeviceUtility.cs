@@ -1404,20 +1404,12 @@ namespace Intermec.Communication.Bluetooth
         /// </param>
         /// 
         public DeviceUtilityException(int errorCode, Exception innerException, MethodName method)
+            // A code of 0 here means the failure came only from a captured managed exception, so
+            // no native code is included in the message. Otherwise the native code is appended in
+            // decimal. For example, errorCode 5 gives "DeviceUtilityNativeErrorCode 5".
             : base(errorCode == 0 ? "DeviceUtilityException" : "DeviceUtilityNativeErrorCode " + errorCode.ToString(), innerException)
         {
-            // A code of 0 here means the failure came only from a captured managed exception, so
-            // no native code is included in the message.
-            if (errorCode == 0)
-            {
-                this.Message = "DeviceUtilityException";
-            }
-            else
-            {
-                // The native code is appended in decimal. For example, errorCode 5 gives
-                // "DeviceUtilityNativeErrorCode 5".
-                this.Message = "DeviceUtilityNativeErrorCode " + errorCode.ToString();
-            }
+            this.Message = base.Message;
             this.ErrorCode = errorCode;
             this.Method = method;
             // The message and wrapped exception are also passed to the base Exception

@@ -41,20 +41,12 @@ namespace Intermec.Communication.Bluetooth
 		 public Exception InnerException;
 		 public String Message;
 		 public DeviceUtilityException(int errorCode, Exception innerException, MethodName method)
+			 // An error code of 0 means the failure came from a managed exception and not from a
+			 // native error, so no code is put in the message. For example, a native error code
+			 // of 87 produces the message "DeviceUtilityNativeErrorCode 87".
 			 : base(errorCode == 0 ? "DeviceUtilityException" : "DeviceUtilityNativeErrorCode " + errorCode.ToString(), innerException)
 		 {
-			 // An error code of 0 means the failure came from a managed exception and not from a
-			 // native error, so no code is put in the message.
-			 if(errorCode == 0)
-			 {
-				 this.Message = "DeviceUtilityException";
-			 }
-			 else
-			 {
-				 // For example, a native error code of 87 produces the message
-				 // "DeviceUtilityNativeErrorCode 87".
-				 this.Message = "DeviceUtilityNativeErrorCode " + errorCode.ToString();
-			 }
+			 this.Message = base.Message;
 			this.ErrorCode = errorCode;
 			this.Method = method;
 			this.InnerException = innerException;
