@@ -277,33 +277,25 @@ namespace Intermec.DataCollection.RFID
 
                     // opens TCP connection
                     conn = new TCPReaderConnection(connInfo.sAddress, connInfo.iPortNumber, logger);
-                    try
-                    {
-                        conn.open();
-                    }
-                    catch
-                    {
-                        conn = null;
-                        throw;
-                    }
 
                     break;
                 case PROTOCOL_SERIAL:
                     // opens Serial port connection
                     conn = new SerialReaderConnection(connInfo.sAddress, logger);
-                    try
-                    {
-                        conn.open();
-                    }
-                    catch
-                    {
-                        conn = null;
-                        throw;
-                    }
 
                     break;
                 default:
                     throw new BasicReaderException(BasicReaderException.BEX_UNSUPPORTED_TRANSPORT);
+            }
+            // A connection that fails to open is dropped, so a later Open can try again.
+            try
+            {
+                conn.open();
+            }
+            catch
+            {
+                conn = null;
+                throw;
             }
 
             eventQueue = new System.Collections.ArrayList(EventQueueSize);
