@@ -97,6 +97,13 @@ namespace Tests
                 // The trigger is armed on open and again after the trigger event.
                 Assert.True(BriSetup.WaitFor(() => bri.S.Read("bricommands.txt").Split('\n').Length > 3));
                 Assert.Equal(2, Array.FindAll(bri.S.Read("bricommands.txt").Split('\n'), c => c == "TRIGGERWAIT").Length);
+                // A trigger event with no state still reaches the handler, with state 0, and re-arms.
+                var states = new List<string>();
+                reader.EventHandlerGPIO += (sender, e) => { lock (states) states.Add(e.TriggerNameString + "=" + e.GPIOstate); };
+                bri.Events("EVT:TRIGGER dock door GPIO\r\n");
+                Assert.True(BriSetup.WaitFor(() => { lock (states) return states.Count == 1; }));
+                Assert.Equal("dock door=0", states[0]);
+                Assert.True(BriSetup.WaitFor(() => Array.FindAll(bri.S.Read("bricommands.txt").Split('\n'), c => c == "TRIGGERWAIT").Length == 3));
                 reader.Close();
             }
         }
@@ -341,6 +348,9 @@ namespace Tests
                 bri.Events("EVT:TRIGGER dock GPIO 1\r\n");
                 Assert.True(BriSetup.WaitFor(() => { lock (seen) return seen.Count == 1; }));
                 Assert.Equal("dock", seen[0].TriggerNameString);
+                bri.Events("EVT:TRIGGER dock door GPIO\r\n");
+                Assert.True(BriSetup.WaitFor(() => { lock (seen) return seen.Count == 2; }));
+                Assert.Equal("dock door", seen[1].TriggerNameString);
                 Assert.True(reader.DeleteGPITrigger(trigger));
                 reader.Dispose();
             }

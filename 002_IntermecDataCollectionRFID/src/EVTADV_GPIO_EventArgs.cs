@@ -57,11 +57,10 @@ namespace Intermec.DataCollection.RFID{
 				_TriggerNameString = EventData.Substring(0, nQuoteIdx);
 
                 // Advanced BRI:
-                String sState = EventData.Substring(nQuoteIdx + sQuote.Length + 1); // +1 for space 
-
                 try
                 {
-                    // A state that is not a number leaves GPIOstate at 0.
+                    // A state that is missing or not a number leaves GPIOstate at 0.
+                    String sState = EventData.Substring(nQuoteIdx + sQuote.Length + 1); // +1 for space 
                     _GPIOstate = Convert.ToInt32(sState);
                 }
                 catch {}

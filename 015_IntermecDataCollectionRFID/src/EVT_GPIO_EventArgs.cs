@@ -57,12 +57,11 @@ namespace Intermec.DataCollection.RFID
 				{
 					_TriggerNameString = EventData.Substring(0, endIndex);
 					// The +1 skips one separator after the token: "T1 GPIO 5" gives endIndex 2,
-					// name "T1", and the state read from index 8, "5". This Substring is outside
-					// the try, so at least one character must follow " GPIO"; a bad number leaves
-					// 0.
-					String GPIOstateString = EventData.Substring(endIndex + endToken.Length + 1);
+					// name "T1", and the state read from index 8, "5". A missing state or a bad
+					// number leaves 0.
 					try
 					{
+						String GPIOstateString = EventData.Substring(endIndex + endToken.Length + 1);
 						_GPIOstate = Convert.ToInt32( GPIOstateString );
 					}
 					catch

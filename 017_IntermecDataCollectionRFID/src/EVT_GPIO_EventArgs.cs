@@ -36,10 +36,10 @@ namespace Intermec.DataCollection.RFID
 				{
 					_TriggerNameString = EventData.Substring(0, i);
 					// Skips " GPIO" and one more blank, for example "T1 GPIO 3" gives state 3. An
-					// unparsable state stays 0.
-					String sNum = EventData.Substring(i + match.Length +1);// " GPIO" + " "; skip extra blank
+					// unparsable or missing state stays 0.
 					try
 					{
+						String sNum = EventData.Substring(i + match.Length +1);// " GPIO" + " "; skip extra blank
 						_GPIOstate = System.Convert.ToInt32(sNum);
 					}
 					catch{}
