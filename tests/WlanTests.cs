@@ -83,10 +83,10 @@ namespace Tests
         {
             using (new StandIn().Write("profiles.txt", "Dock/SSID=Dock1\n"))
             {
-                string value = new string(' ', 64);
+                var value = new StringBuilder(64);
                 uint chars;
                 Assert.Equal(0, WLAN80211pm.GetField(WLAN80211pm.FieldNames.SSID_VALUE, "Dock", 64, value, out chars));
-                Assert.Equal("Dock1", value.Substring(0, (int)chars));
+                Assert.Equal("Dock1", value.ToString(0, (int)chars));
                 Assert.NotEqual(0, WLAN80211pm.GetField(WLAN80211pm.FieldNames.KEY1, "Dock", 64, value, out chars));
             }
         }
@@ -98,16 +98,16 @@ namespace Tests
             {
                 Assert.Equal(0, WLAN80211pm.SetField(WLAN80211pm.FieldNames.SSID_VALUE, "Dock", "Dock2"));
                 Assert.Equal(0, WLAN80211pm.SetField(WLAN80211pm.FieldNames.ACTIVE_PROFILE, "ignored", "Dock"));
-                string value = new string(' ', 64);
+                var value = new StringBuilder(64);
                 uint chars;
                 WLAN80211pm.GetField(WLAN80211pm.FieldNames.SSID_VALUE, "Dock", 64, value, out chars);
-                Assert.Equal("Dock2", value.Substring(0, (int)chars));
+                Assert.Equal("Dock2", value.ToString(0, (int)chars));
                 WLAN80211pm.GetField(WLAN80211pm.FieldNames.ACTIVE_PROFILE, "", 64, value, out chars);
-                Assert.Equal("Dock", value.Substring(0, (int)chars));
+                Assert.Equal("Dock", value.ToString(0, (int)chars));
                 // A passphrase and a profile name holding XML's special characters are sent as text.
                 Assert.Equal(0, WLAN80211pm.SetField(WLAN80211pm.FieldNames.PRESHARED_KEY, "R&D \"5\"", "a<b&c>'d"));
                 WLAN80211pm.GetField(WLAN80211pm.FieldNames.PRESHARED_KEY, "R&D \"5\"", 64, value, out chars);
-                Assert.Equal("a<b&c>'d", value.Substring(0, (int)chars));
+                Assert.Equal("a<b&c>'d", value.ToString(0, (int)chars));
             }
         }
     }

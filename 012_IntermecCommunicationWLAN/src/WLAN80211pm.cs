@@ -151,7 +151,7 @@ namespace Intermec.Communication.WLAN
         [DllImport("80211pm.dll")]
         public static extern int GetField([MarshalAs(UnmanagedType.LPWStr)] string FieldName,
             [MarshalAs(UnmanagedType.LPWStr)] string ProfileName, uint dwMaxChars,
-            [MarshalAs(UnmanagedType.LPWStr)] string szValue, out uint pdwValueChars);
+            [MarshalAs(UnmanagedType.LPWStr)] StringBuilder szValue, out uint pdwValueChars);
 
         // get all the profile names
         [DllImport("80211pm.dll")]
