@@ -51,8 +51,12 @@ namespace Tests
                 Assert.Throws<CameraException>(() => new Camera(Camera.ImageResolutionType.Lowest));
                 Frame(s, Color.Yellow);
                 Assert.True(Pump(() => box.Image != null && ((Bitmap)box.Image).GetPixel(5, 5).ToArgb() == Color.Yellow.ToArgb()));
+                var shown = box.Image;
                 camera.Dispose();
                 Assert.False(camera.Streaming);
+                // Closing frees the viewfinder's picture and takes it off the box.
+                Assert.Null(box.Image);
+                Assert.Throws<ArgumentException>(() => shown.Width);
             }
         }
 

@@ -87,11 +87,11 @@ namespace  Intermec.Multimedia
 				
 					// tell the wndproc to close its window
 					Microsoft.WindowsCE.Forms.Message m = new Microsoft.WindowsCE.Forms.Message();
-					// Posted rather than sent, so the image, the timer and the bitmap are disposed
-					// when the window thread handles the message.
+					// Sent rather than posted, so the image, the timer and the bitmap are disposed
+					// before the window is destroyed below; a posted message would be lost with it.
 					m.HWnd = WindowHandle;
 					m.Msg = CamConstants.WM_CLOSE;
-					Microsoft.WindowsCE.Forms.MessageWindow.PostMessage( ref m );
+					Microsoft.WindowsCE.Forms.MessageWindow.SendMessage( ref m );
 					if(PicBox!=null)
 						if(PicBox.Parent!=null)
 							PicBox.Parent.Resize-=new System.EventHandler(Parent_Resize);
@@ -1061,6 +1061,7 @@ namespace  Intermec.Multimedia
 						if(_Camera.PicBox!=null && _Camera.PicBox.Image!=null)
 						{
 							_Camera.PicBox.Image.Dispose();
+							_Camera.PicBox.Image = null;
 						}
 						if(MotionOffTimer!=null)
 						{

@@ -365,7 +365,10 @@ namespace Intermec.Multimedia
         case wmc_deinit:
 
           if((_Camera.PicBox!=null)&&(_Camera.PicBox.Image!=null))
+          {
             _Camera.PicBox.Image.Dispose();
+            _Camera.PicBox.Image=null;
+          }
 
           if(MotionOffTimer!=null)
 
@@ -848,9 +851,9 @@ namespace Intermec.Multimedia
       {
         if(Disposing)
         {
-          // Streaming stops before CameraDeinit. The deinit message is posted, not handled
-          // directly, so it runs when the window's queue reaches it, after any messages already
-          // queued.
+          // Streaming stops before CameraDeinit. The deinit message is sent, not posted, so the
+          // picture, timer and bitmap are freed before the window is destroyed below; a posted
+          // message would be lost with the window.
           Streaming=false;
           GCLwrapper.CameraDeinit();
 
@@ -858,7 +861,7 @@ namespace Intermec.Multimedia
           m.HWnd=this.WindowHandle;
           m.Msg=CameraWndProc.wmc_deinit;
 
-          MessageWindow.PostMessage(ref m);
+          MessageWindow.SendMessage(ref m);
           if((PicBox!=null)&&(PicBox.Parent!=null))
             PicBox.Parent.Resize-=new
               EventHandler(this.Parent_Resize);
