@@ -390,6 +390,19 @@ namespace Intermec.DataCollection.RFID
                         throw;
                     }
                     break;
+                case PROTOCOL_SERIAL:
+                    conn = new SerialReaderConnection(connInfo.sAddress, logger);
+                    try
+                    {
+                        conn.open();
+                    }
+                    catch
+                    {
+                        try { conn.close(); } catch { }
+                        conn = null;
+                        throw;
+                    }
+                    break;
                 case PROTOCOL_IRDA:
                     // Over IrDA, automatic trigger polling is turned off before anything is sent.
                     // readyForNextTriggerEvent then never issues the next-trigger command on this
