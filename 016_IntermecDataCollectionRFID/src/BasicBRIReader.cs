@@ -378,20 +378,12 @@ namespace Intermec.DataCollection.RFID
             switch (connInfo.iProtocolType)
             {
                 case PROTOCOL_TCP:
-                    conn = new TCPReaderConnection(connInfo.sAddress, connInfo.iPortNumber, logger);
-                    try
-                    {
-                        conn.open();
-                    }
-                    catch
-                    {
-                        try { conn.close(); } catch { }
-                        conn = null;
-                        throw;
-                    }
-                    break;
                 case PROTOCOL_SERIAL:
-                    conn = new SerialReaderConnection(connInfo.sAddress, logger);
+                    if (PROTOCOL_TCP == connInfo.iProtocolType)
+                        conn = new TCPReaderConnection(connInfo.sAddress, connInfo.iPortNumber, logger);
+                    else
+                        conn = new SerialReaderConnection(connInfo.sAddress, logger);
+                    // A connection that fails to open is dropped, so a later Open can try again.
                     try
                     {
                         conn.open();
